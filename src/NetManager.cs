@@ -311,6 +311,7 @@ public class NetManager : MonoBehaviour {
         {
             socket.Close();
         }
+        isInit = false;
         Debug.Log("关闭连接");
     }
 

@@ -30,8 +30,7 @@ public class RequestInfo : MonoBehaviour,IRecieveFromServer
         {
             //获取用户Id
            PlayerData.gold = int.Parse(data["gold"].ToString());
-            // roleId is taken from the gold field, so it holds the gold value as a string.
-            PlayerData.roleId = data["gold"].ToString();
+            PlayerData.roleId = data["roleId"].ToString();
             PlayerData.sex = int.Parse(data["sex"].ToString());
 
             //获取战斗次数

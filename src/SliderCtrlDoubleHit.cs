@@ -205,7 +205,7 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
             distance = Mathf.Abs(initPosx - endPosx);
         }
         Debug.Log("距离" + distance);
-        // Under 600 px moves one step; 600 to 800 px changes nothing.
+        // Under 600 px moves one step; 600 to 1400 px two steps.
         if (distance < 600)
         {
             Debug.Log("加" + 1);
@@ -224,23 +224,19 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
                 }
             }
         }
-        else if (distance >= 800 && distance < 1400)
+        else if (distance >= 600 && distance < 1400)
         {
             Debug.Log("加" + 2 );
             if (initPosx > endPosx)
             {
-                // Stepping +2 needs index below Count−3, so from Count−3 it stays put; with 6
-                // items, index 2 becomes 4, but index 3 stays.
-                if (targetNumber < objList.Count - 3)
+                if (targetNumber < objList.Count - 2)
                 {
                     targetNumber += 2;
                 }
             }
             else
             {
-                
-                // Stepping −2 needs index above 2, so index 2 cannot reach 0.
-                if (targetNumber > 2)
+                if (targetNumber > 1)
                 {
                     targetNumber -= 2;
                 }

@@ -99,7 +99,7 @@ public class SpeakManager : MonoBehaviour
     { 
         state = State.dagerous;
         SetAllFalse();
-        Show(success);
+        Show(dangerous);
 
         if (audD)
         {
@@ -130,7 +130,7 @@ public class SpeakManager : MonoBehaviour
     {
         state = State.success;
         SetAllFalse();
-        Show(dangerous);
+        Show(success);
 
         try
         {

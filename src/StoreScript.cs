@@ -80,8 +80,8 @@ public class StoreScript : MonoBehaviour {
         aName.text = GlobleData.name_0;
         bName.text = GlobleData.name_1;
         cName.text = GlobleData.name_2;
-        eName.text = GlobleData.name_3;
-        dName.text = GlobleData.name_4;
+        dName.text = GlobleData.name_3;
+        eName.text = GlobleData.name_4;
         fName.text = GlobleData.name_5;
 
         c_Left.onClick.AddListener(OnCLeft);
@@ -214,8 +214,7 @@ public class StoreScript : MonoBehaviour {
 
     void OnBLeft()
     {
-        // The bullet list moves 1 unit per step; on wrapping it takes its y from the character
-        // list, not from itself.
+        // The bullet list moves 1 unit per step.
         if (posBallIndex > 3)
         {
             try
@@ -239,7 +238,7 @@ public class StoreScript : MonoBehaviour {
             {
 
             }
-            bulletList.position = new Vector3(-5, chataterList.position.y, 0);
+            bulletList.position = new Vector3(-5, bulletList.position.y, 0);
             posBallIndex = 8;
         }
     }
@@ -269,7 +268,7 @@ public class StoreScript : MonoBehaviour {
             {
 
             }
-            bulletList.position = new Vector3(0, chataterList.position.y, 0);
+            bulletList.position = new Vector3(0, bulletList.position.y, 0);
             posBallIndex = 0;
         }
     }

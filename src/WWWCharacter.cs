@@ -728,8 +728,7 @@ public class WWWCharacter : MonoBehaviour
             }
             yield return null;
         }
-        // The cannon-gold response is only logged and never saved to a file, unlike the five
-        // before it.
+        yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
         Debug.Log("cannonGoldInfoUrl***********" + wwwjsonsssss.text);
         yield return null;
     }
@@ -758,9 +757,7 @@ public class WWWCharacter : MonoBehaviour
                 avar.avatarId = int.Parse(item["avatarId"].ToString());
                 avar.name = item["name"].ToString();
                 avar.picture = item["picture"].ToString();
-                // The price is read from avatarId, not from a price field, so an avatar's price
-                // always equals its id.
-                avar.price = int.Parse(item["avatarId"].ToString());
+                avar.price = int.Parse(item["price"].ToString());
                 avatarList.Add(avar);
             }
             avinfo.avatar = avatarList;
