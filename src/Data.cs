@@ -49,3 +49,10 @@ public class StaticData {
     public const float setPosXAsis = 4.4f;
     public const float xAsis = 5f;
 }
+
+/// <summary>
+/// 记录联网模式（GlobleData.netMode 的取值）
+/// </summary>
+public class NetGameMode {
+    public const int Net = 1;
+}

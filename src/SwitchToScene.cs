@@ -28,7 +28,7 @@ public class SwitchToScene : MonoBehaviour {
 
 	private void PoolKey()
 	{
-		if (GlobleData.netMode == NetMode.Online) {
+		if (GlobleData.netMode == NetGameMode.Net) {
 			SiteNumber();
 			// Gold must strictly exceed the stake; equal gold opens the add-gold screen instead of
 			// the match.
