@@ -341,7 +341,7 @@ public class SelectDoubleScript : MonoBehaviour {
     /// </summary>
     public void BlueRight()
     {
-        if (GlobleData.blueCharacter < characterNumber - 1)
+        if ((int)GlobleData.blueCharacter < characterNumber - 1)
         {
             try
             {
@@ -374,7 +374,7 @@ public class SelectDoubleScript : MonoBehaviour {
     /// </summary>
     public void RedLeft()
     {
-        if (GlobleData.redCharacter < characterNumber - 1)
+        if ((int)GlobleData.redCharacter < characterNumber - 1)
         {
             try
             {

@@ -311,7 +311,7 @@ public class SelectSingleScript : MonoBehaviour {
 
     public void BlueRight () {
         // Past the last unlocked character it wraps to Natural and slider x 0.
-        if (GlobleData.blueCharacter < characterNumber - 1) {
+        if ((int)GlobleData.blueCharacter < characterNumber - 1) {
             try {
                 AudioManager.Instance.PlayAudio (normalAud, 1);
             } catch { }
