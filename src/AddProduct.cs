@@ -1,7 +1,8 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// Product list builder; Role takes no action yet and Ball has no case.
+/// Product list builder: puts a copy of the role cell or the ball cell under its list.
 /// </summary>
 public class AddProduct : MonoBehaviour {
 
@@ -27,10 +28,9 @@ public class AddProduct : MonoBehaviour {
     /// <param name="name">物品名称</param>
     public void AddProd(ProductType pt,int price,Sprite face,string name)
     {
-        switch (pt)
-        {
-            case ProductType.Role:
-            break;
-        }
+        Transform cell = Instantiate(pt == ProductType.Role ? roleCell : ballCell, pt == ProductType.Role ? roleList : ballList).transform;
+        cell.Find("face").GetComponent<Image>().sprite = face;
+        cell.Find("name").GetComponent<Text>().text = name;
+        cell.Find("price").GetComponent<Text>().text = price.ToString();
     }
 }

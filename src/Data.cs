@@ -56,3 +56,12 @@ public class StaticData {
 public class NetGameMode {
     public const int Net = 1;
 }
+
+/// <summary>
+/// 音乐开关（PlayerPrefs "MusicState" 的取值）
+/// </summary>
+public enum AudioState
+{
+    Open,
+    Close
+}
