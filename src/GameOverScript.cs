@@ -117,8 +117,8 @@ public class GameOverScript : MonoBehaviour
                 bestScore = GlobleData.score;
 
             }
-            // Reports the best score and the stored best round.
-            if (GlobleData.isOffLineMode)
+            // Online, reports the best score and the stored best round to the server.
+            if (!GlobleData.isOffLineMode)
             {
                 JsonData json = new JsonData();
                 json["maxScore"] = bestScore;

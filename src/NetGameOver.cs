@@ -171,7 +171,7 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
 
     public int ReLoserId()
     {
-        return 1;
+        return GlobleData.winCamp == Camp.Red ? GlobleData.onlineGame.blueData.user_roleId : GlobleData.onlineGame.redData.user_roleId;
     }
 
     #endregion
