@@ -1,0 +1,452 @@
+using System;
+using System.IO;
+using System.Threading;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The select and game-over screens, and the online match, select and game over against the server
+/// stand-in with a scripted peer as the other player, through their builders and scripts.
+/// </summary>
+public class LobbyTests
+{
+    static GameManger GM { get { return GameManger.instance; } }
+
+    static T Get<T>(string path) where T : Component
+    {
+        GameObject go = Play.Find(path);
+        Assert.True(go != null, path + " not found");
+        return go.GetComponent<T>();
+    }
+
+    static string Text(string path) { return Get<Text>(path).text; }
+
+    static bool Active(string path) { return Play.Find(path) != null; }
+
+    static void Exec(string line) { ConsolePlayer.Execute(line, new StringWriter()); }
+
+    /// <summary>
+    /// Steps until done while replies come over the network: waits (up to 50 ms a time) for the game's
+    /// receive thread to queue a message, then steps a few frames, so game time does not run ahead.
+    /// </summary>
+    static void Net(Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++)
+        {
+            SpinWait.SpinUntil(() => NetManager.waitforSend.Count > 0, 50);
+            ConsolePlayer.StepUntil(done, 12);
+        }
+        Assert.True(done(), "not reached over the network");
+    }
+
+    /// <summary>The body of the peer's next packet of that name (the game sent it during the last frames).</summary>
+    static JsonData Take(Peer peer, string name)
+    {
+        string body = peer.WaitFor(name);
+        Assert.True(body != null, "the peer got no " + name);
+        return JsonMapper.ToObject(body);
+    }
+
+    static void Menu(bool online)
+    {
+        GlobleData.netMode = 0;
+        Play.Boot(online);
+        Play.ToScene("Network_menu");
+        if (online)
+        {
+            Net(() => Play.Scene == "Menu");
+        }
+        else
+        {
+            Play.Click("offLine");
+        }
+        Play.ToScene("Menu");
+    }
+
+    static int MyId { get { return int.Parse(PlayerData.roleId); } }
+
+    static Peer Queued(int stake)
+    {
+        Peer peer = new Peer();
+        peer.Login("peer-" + Guid.NewGuid().ToString("N").Substring(0, 12));
+        peer.Send("match", "{\"gold\":" + stake + "}");
+        return peer;
+    }
+
+    /// <summary>Picks the stake in the menu's select panel (0: 500, 1: 1000, 2: 5000) and waits for the match.</summary>
+    static void MatchAt(int button)
+    {
+        if (Active("gamePanel/Online"))
+        {
+            Play.Click("gamePanel/Online");
+        }
+        Play.Click("Stakes/" + button);
+        Play.ToScene("Network_connect");
+    }
+
+    static Peer ToSelect(int button, int stake)
+    {
+        Menu(true);
+        Peer peer = Queued(stake);
+        MatchAt(button);
+        Net(() => Play.Scene == "NETwork_Select");
+        ConsolePlayer.Frames(2);
+        return peer;
+    }
+
+    /// <summary>Single select from the menu: Ready, then the match once the red draw is over.</summary>
+    static void SingleMatch()
+    {
+        Play.Click("Single");
+        Play.ToScene("SelectSingle");
+        Play.Click("Blue/Ready");
+        Play.ToScene("MainSingle");
+        ConsolePlayer.Frames(60);
+    }
+
+    static void DoubleMatch()
+    {
+        Play.Click("Double");
+        Play.ToScene("SelectDouble");
+        Play.Click("Blue/Ready");
+        Play.Click("Red/Ready");
+        Play.ToScene("MainDouble");
+        ConsolePlayer.Frames(60);
+    }
+
+    /// <summary>A block reaches blue's base with this score: the single game over opens over the board.</summary>
+    static void SingleLoss(int score)
+    {
+        GM.socre = score;
+        GM.Win(Camp.Blue, new Vector2(0, -4));
+        Play.Until(() => Active("GameOver/Reborn"));
+    }
+
+    [Fact]
+    public void Single_select_picks_blue_draws_red_and_reaches_the_match_and_an_offline_game_over_stays()
+    {
+        Menu(false);
+        Play.Click("Single");
+        Play.ToScene("SelectSingle");
+        Assert.Equal("Sylphyn", Text("Blue/FaceSlider/Reticence/Text"));
+        Assert.Same(GlobleData.face_5_normal, Get<Image>("Blue/FaceSlider/Sister/touxiang (1)").sprite);
+        Transform slider = Play.Find("Blue/FaceSlider").transform;
+
+        Play.Click("Blue/Right");
+        Assert.Equal(Character.Yandere, GlobleData.blueCharacter);
+        Assert.Equal(-300f, slider.position.x);
+        Play.Click("Blue/Left");
+        Play.Click("Blue/Left");
+        Assert.Equal(Character.Sister, GlobleData.blueCharacter);
+        Assert.Equal(-1500f, slider.position.x);
+
+        Play.Click("Blue/Ready");
+        Assert.True(Get<Image>("Blue/heise").enabled);
+        Play.Until(() => Get<Animator>("Canvas").enabled);
+        string red = "";
+        Sprite none = null;
+        GlobleData.GetCharacter(Camp.Red, ref red, ref none, ref none, ref none, ref none);
+        Assert.Equal(red, Text("Red/touxiang/Text (1)"));
+        Assert.Equal("SelectSingle", Play.Scene);
+        Play.ToScene("MainSingle");
+        Assert.True(Active("BlueCharacter/Sister"));
+
+        // Offline there is no server to take the best score: the game over stays on the board.
+        ConsolePlayer.Frames(60);
+        SingleLoss(4);
+        ConsolePlayer.Frames(30);
+        Assert.Equal("MainSingle", Play.Scene);
+        Assert.Equal("4", Text("WinColor/Num"));
+    }
+
+    [Fact]
+    public void Two_player_select_readies_both_sides_shows_the_first_mover_and_reaches_the_match()
+    {
+        Menu(false);
+        Play.Click("Double");
+        Play.ToScene("SelectDouble");
+        Assert.False(Active("Select/array"));
+        Assert.False(Active("blueline") || Active("redline"));
+        Play.Click("Blue/Right");
+        Play.Click("Red/Right");
+        Assert.Equal(Character.Yandere, GlobleData.blueCharacter);
+        Assert.Equal(Character.Sister, GlobleData.redCharacter);
+        Assert.Equal(1500f, Play.Find("Red/FaceSlider").transform.position.x);
+        Play.Click("Red/Left");
+        Play.Click("Red/Left");
+        Assert.Equal(Character.Yandere, GlobleData.redCharacter);
+
+        Play.Click("Blue/Ready");
+        ConsolePlayer.Frames(120);
+        Assert.False(Active("Select/array"));
+        Play.Click("Red/Ready");
+        Assert.True(Get<Image>("Red/heise").enabled);
+        Play.Until(() => Active("blueline") || Active("redline"));
+        Assert.True(Active("Select/array"));
+        Assert.Equal(GlobleData.firstCamp == Camp.Blue, Active("blueline"));
+        Assert.Equal(GlobleData.firstCamp == Camp.Red, Active("redline"));
+        Play.ToScene("MainDouble");
+        Assert.True(Active("BlueCharacter/Yandere"));
+        Assert.True(Active("RedCharacter/Yandere"));
+        Play.Until(() => GM.state == (GlobleData.firstCamp == Camp.Blue ? GameManger.GameState.BlueBullet : GameManger.GameState.RedBullet));
+    }
+
+    [Fact]
+    public void Single_game_over_keeps_the_best_score_revives_reports_it_online_and_goes_to_menu_or_restart()
+    {
+        Menu(true);
+        SingleMatch();
+        SingleLoss(7);
+        Assert.Equal("7", Text("WinColor/Num"));
+        Assert.Equal("7", Text("WinColor/BestNum"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(GM.isOver);
+
+        Play.Click("GameOver/Reborn");
+        Play.Until(() => !Active("GameOver"));
+        Assert.Equal("MainSingle", Play.Scene);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(GM.isOver);
+
+        SingleLoss(3);
+        Assert.Equal("3", Text("WinColor/Num"));
+        Assert.Equal("7", Text("WinColor/BestNum"));
+        Assert.Equal(7, PlayerPrefs.GetInt("score"));
+
+        // The server took the best score (report_endless_req): the menu's role refresh brings it back.
+        Play.Click("GameOver/Menu");
+        Play.ToScene("Menu");
+        Net(() => GlobleData.userData.user_high_score == 7);
+
+        SingleMatch();
+        SingleLoss(1);
+        Play.Click("GameOver/Restart");
+        Play.ToScene("SelectSingle");
+    }
+
+    [Fact]
+    public void Two_player_game_over_shows_the_winner_and_goes_to_restart_or_menu()
+    {
+        Menu(false);
+        DoubleMatch();
+        GM.Win(Camp.Red, Vector2.zero);
+        Play.ToScene("GameOver");
+        GameOverScript over = Get<GameOverScript>("GameOver");
+        string name = "";
+        Sprite face = null;
+        GlobleData.GetWinCamp(ref name, ref face);
+        Assert.Equal(name, Text("WinColor/WinName"));
+        Assert.Same(face, Get<Image>("WinColor/WinCharacter").sprite);
+        Assert.Same(over.blue, Get<Image>("WinColor/beijingkuang").sprite);
+        Assert.True(Active("GameOver/win"));
+        Assert.False(Active("GameOver/fail"));
+
+        Play.Click("GameOver/Restart");
+        Play.ToScene("SelectDouble");
+        Play.Click("Blue/Left");
+        Play.Click("Blue/Ready");
+        Play.Click("Red/Ready");
+        Play.ToScene("MainDouble");
+        ConsolePlayer.Frames(60);
+        GM.Win(Camp.Blue, Vector2.zero);
+        Play.ToScene("GameOver");
+        Assert.Equal(GlobleData.name_5, Text("WinColor/WinName"));
+        Assert.Same(GlobleData.face_5_success, Get<Image>("WinColor/WinCharacter").sprite);
+        Assert.Same(Get<GameOverScript>("GameOver").red, Get<Image>("WinColor/beijingkuang").sprite);
+        Assert.True(Active("GameOver/fail"));
+        Assert.False(Active("GameOver/win"));
+        Play.Click("GameOver/Menu");
+        Play.ToScene("Menu");
+    }
+
+    [Fact]
+    public void Online_match_fails_when_the_stake_is_not_covered_and_rematches()
+    {
+        Menu(true);
+        GlobleData.netMode = NetGameMode.Net;
+        GlobleData.siteNumber = GoldSite.Three;
+        SceneManager.LoadScene("Network_connect");
+        Play.ToScene("Network_connect");
+        Net(() => Active("matchFail"));
+        Assert.False(Active("matching"));
+        Assert.False(Active("matchSuccess"));
+        Assert.True(Active("MatchView/cancel"));
+
+        using (Peer peer = Queued(500))
+        {
+            GlobleData.siteNumber = GoldSite.Zreo;
+            Play.Click("reMatch");
+            Assert.False(Active("matchFail"));
+            Net(() => Active("matchSuccess"));
+            Assert.False(Active("MatchView/cancel"));
+            Play.ToScene("NETwork_Select");
+            Assert.Equal(500, GlobleData.onlineGame.maxGold);
+        }
+    }
+
+    [Fact]
+    public void Online_match_cancel_leaves_the_queue_and_a_match_shows_the_room_and_the_first_mover()
+    {
+        Menu(true);
+        MatchAt(1);
+        Assert.True(Active("matching"));
+        ConsolePlayer.Frames(30);
+        // The menu's role request goes after match_cancel: once it is answered, the cancel was taken.
+        UserData before = GlobleData.userData;
+        Play.Click("MatchView/cancel");
+        Play.ToScene("Menu");
+        Net(() => GlobleData.userData != before);
+
+        using (Peer peer = Queued(1000))
+        {
+            string early = peer.WaitFor("match_rsp", 1000);
+            Assert.True(early == null, early);
+            MatchAt(1);
+            Net(() => Active("matchSuccess") && Text("aID") != "");
+            Assert.False(Active("matching"));
+            JsonData rsp = JsonMapper.ToObject(peer.WaitFor("match_rsp"));
+            bool first = (int)rsp["random_number"] == MyId;
+            Assert.Equal(first, GlobleData.isHost);
+            Assert.Equal(first ? Camp.Blue : Camp.Red, GlobleData.firstCamp);
+            Assert.Equal(MyId, GlobleData.onlineGame.blueData.user_roleId);
+            Assert.Equal(peer.RoleId, GlobleData.onlineGame.redData.user_roleId);
+            Assert.Equal(peer.RoleId.ToString(), Text("aID"));
+            Assert.Equal(PlayerData.roleId, Text("bID"));
+            Play.ToScene("NETwork_Select");
+        }
+    }
+
+    [Fact]
+    public void Online_select_shows_the_other_sides_moves_and_ready_then_the_first_mover_enters_the_match()
+    {
+        using (Peer peer = ToSelect(2, 5000))
+        {
+            Assert.Equal(GlobleData.onlineGame.redData.user_nickyname, Text("redName"));
+            Assert.Equal("10000", Text("blueGold"));
+            Assert.Equal("-5000", Text("blueReduceGold"));
+            Assert.Equal("Merry", Text("redRoleText"));
+
+            Play.Click("Blue/Right");
+            Assert.Equal("Isabella", Text("blueRoleText"));
+            Assert.Equal("right", (string)Take(peer, "select_transfer")["action"]);
+            Play.Click("Blue/Left");
+            Play.Click("Blue/Left");
+            Assert.Equal("Natalya", Text("blueRoleText"));
+            Assert.Equal("left", (string)Take(peer, "select_transfer")["action"]);
+            Assert.Equal("left", (string)Take(peer, "select_transfer")["action"]);
+            Assert.Same(GlobleData.face_5_normal, Get<Image>("blueRoleImage").sprite);
+
+            peer.Send("select_transfer", "{\"action\":\"left\"}");
+            Net(() => Text("redRoleText") == "Natalya");
+            peer.Send("select_transfer", "{\"action\":\"right\"}");
+            peer.Send("select_transfer", "{\"action\":\"right\"}");
+            Net(() => Text("redRoleText") == "Isabella");
+            peer.Send("select_transfer", "{\"action\":\"ready\"}");
+            Net(() => Active("redReadyChange"));
+            Assert.False(Get<Animator>("redClock").enabled);
+
+            // The ready animation's event takes the stake off the shown gold.
+            Exec("send blueReadAnim OpenSe");
+            Play.Until(() => !Active("blueReduceGold"));
+            Assert.Equal("5000", Text("blueGold"));
+
+            // The select clock running out readies this side.
+            Exec("send blueClock TimeOutEvent");
+            Assert.True(Active("blueReadyChange"));
+            Assert.True(Active("blueReadDiamonds"));
+            Assert.False(Get<Animator>("blueClock").enabled);
+            Assert.Equal("ready", (string)Take(peer, "select_transfer")["action"]);
+
+            Play.Until(() => Get<Animator>("pointer").enabled);
+            Assert.True(Active("pointer/arra"));
+            Assert.Equal(Character.Sister, GlobleData.blueCharacter);
+            Assert.Equal(Character.Yandere, GlobleData.redCharacter);
+            if (GlobleData.isHost)
+            {
+                // The first mover hosts: it waits for the guest to enter play.
+                ConsolePlayer.Frames(120);
+                Assert.Equal("NETwork_Select", Play.Scene);
+                peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
+                Net(() => Play.Scene == "Network_double");
+            }
+            else
+            {
+                Play.ToScene("Network_double");
+                Assert.Equal("enterplay", (string)Take(peer, "select_transfer")["msgName"]);
+            }
+            ConsolePlayer.Frames(3);
+            Assert.True(Active("RedCharacter/Yandere"));
+            Assert.True(Active("BlueCharacter/Sister"));
+        }
+    }
+
+    [Fact]
+    public void Online_select_counts_down_to_the_menu_unless_both_sides_are_ready()
+    {
+        using (Peer peer = ToSelect(0, 500))
+        {
+            peer.Send("select_transfer", "{\"action\":\"ready\"}");
+            Net(() => Active("redReadyChange"));
+            ConsolePlayer.Frames(60 * 8);
+            Assert.Equal("NETwork_Select", Play.Scene);
+            Play.ToScene("Menu", 60 * 5);
+            Assert.True(NetSelect.isLeave);
+        }
+    }
+
+    [Fact]
+    public void Online_game_over_reports_settles_the_stake_and_goes_home_or_once_more()
+    {
+        using (Peer peer = ToSelect(1, 1000))
+        {
+            Play.Click("Blue/Ready");
+            peer.Send("select_transfer", "{\"action\":\"ready\"}");
+            Net(() => Get<Animator>("pointer").enabled);
+            if (GlobleData.isHost)
+            {
+                peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
+            }
+            Net(() => Play.Scene == "Network_double");
+            ConsolePlayer.Frames(60);
+            if (GlobleData.isHost)
+            {
+                GM.Win(Camp.Red, Vector2.zero);
+            }
+            else
+            {
+                peer.Send("transfer", "{\"msgName\":\"win\",\"camp\":0,\"x\":0.0,\"y\":0.0}");
+            }
+            Net(() => Play.Scene == "Network_GameOver");
+            ConsolePlayer.Frames(3);
+
+            Assert.True(Get<Animator>("gameOverAnim").GetCurrentAnimatorStateInfo(0).IsName("win_red"));
+            Assert.Equal("1000", Text("reduceRedGold"));
+            Assert.Equal("+2000", Text("blueRdGold"));
+            Assert.Equal(GlobleData.onlineGame.redData.user_nickyname, Text("NetGameOver/redName"));
+            Assert.Equal(GlobleData.name_0, Text("blueRoleName"));
+            Assert.Equal(MyId, NetGameOver.instance.ReLoserId());
+
+            // report_req names red the winner and this player the loser: the server settles the stake.
+            Net(() => GlobleData.userData.user_gold == 9000);
+            Exec("send gameOverAnim RedWin");
+            Assert.Same(GlobleData.face_0_success, Get<Image>("redImage").sprite);
+            Play.Until(() => !Active("blueRdGold"));
+            Assert.Equal("12000", Text("NetGameOver/blueGold"));
+
+            Play.Click("btnOnceMore");
+            Play.ToScene("Network_connect");
+            Play.Click("MatchView/cancel");
+            Play.ToScene("Menu");
+            // The game over's report counted the game played.
+            Net(() => GlobleData.userData.user_total_play == 1 && GlobleData.userData.user_gold == 9000);
+
+            SceneManager.LoadScene("Network_GameOver");
+            Play.ToScene("Network_GameOver");
+            Play.Click("btnRtHome");
+            Play.ToScene("Menu");
+        }
+    }
+}

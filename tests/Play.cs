@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as GameStart does, against the server stand-in in this process, and steps it.</summary>
+public static class Play
+{
+    static GameServer.GameServerHost server;
+    public static int HttpPort;
+    /// <summary>The server stand-in's first TCP port (the game protocol), for a scripted Peer.</summary>
+    public static int TcpPort;
+
+    public static void Boot(bool withServer = true)
+    {
+        ConsolePlayer.Reset();
+        ConsolePlayer.DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(ConsolePlayer.DataFolder);
+        if (withServer && server == null)
+        {
+            HttpPort = FreePort();
+            TcpPort = FreePort();
+            server = new GameServer.GameServerHost(HttpPort, TcpPort, FreePort(), Path.Combine(ConsolePlayer.DataFolder, "server"));
+            server.Start();
+        }
+        int port = withServer ? HttpPort : FreePort();
+        string to = "127.0.0.1:" + port;
+        ConsolePlayer.HostMap = new System.Collections.Generic.Dictionary<string, string>
+        {
+            { "hosts.example", to }, { "cdn.example", to }, { "192.168.1.160:3344", to }
+        };
+        GameStart.Boot();
+    }
+
+    static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    public static GameObject Find(string path) { return ConsolePlayer.Find(path); }
+
+    public static void Click(string path)
+    {
+        StringWriter o = new StringWriter();
+        ConsolePlayer.Execute("click " + path, o);
+        ConsolePlayer.Frame();
+    }
+
+    public static void Until(Func<bool> done, int maxFrames = 3600)
+    {
+        Assert.True(ConsolePlayer.StepUntil(done, maxFrames), "condition not reached in " + maxFrames + " frames");
+    }
+
+    public static void ToScene(string name, int maxFrames = 3600)
+    {
+        Until(() => Scene == name, maxFrames);
+        ConsolePlayer.Frames(3);
+    }
+
+    /// <summary>Like Until, with 2 ms of real time after each frame: for what waits on the network (server stand-in, WWW).</summary>
+    public static void Live(Func<bool> done, int maxFrames = 3600)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            ConsolePlayer.Frame();
+            System.Threading.Thread.Sleep(2);
+        }
+        Assert.True(done(), "condition not reached in " + maxFrames + " live frames");
+    }
+
+    public static void LiveToScene(string name, int maxFrames = 3600)
+    {
+        Live(() => Scene == name, maxFrames);
+        ConsolePlayer.Frames(3);
+    }
+}

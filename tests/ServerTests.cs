@@ -1,0 +1,204 @@
+using System;
+using System.IO;
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The game's login, Facebook return, role refresh, profile and catalog against the server stand-in.</summary>
+public class ServerTests
+{
+    static string Text(string path)
+    {
+        GameObject go = Play.Find(path);
+        Assert.True(go != null, path + " not found");
+        return go.GetComponent<Text>().text;
+    }
+
+    /// <summary>App has started and its login was answered ok: all three of its panels are hidden.</summary>
+    static bool LoggedIn()
+    {
+        return Play.Scene == "Network_menu" && Play.Find("App") != null && Play.Find("conneting") == null && Play.Find("connetFail") == null && Play.Find("conneSuccess") == null;
+    }
+
+    /// <summary>
+    /// Waits for App's login to be answered. NetManager.InitSocket ends before its receive thread has
+    /// connected, so App's first login can go out on no socket and be lost; the failure panel then
+    /// shows after App's 30 s and the player's retry button sends it again on the connected socket.
+    /// </summary>
+    static void AwaitLogin()
+    {
+        ConsolePlayer.Frames(2);
+        Play.Live(() => Play.Scene == "Menu" || LoggedIn() || Play.Find("connetFail") != null, 2400);
+        if (Play.Find("connetFail") != null)
+        {
+            Play.Click("reConnet");
+        }
+    }
+
+    static string NewOpenId() { return Guid.NewGuid().ToString("N").Substring(0, 16); }
+
+    /// <summary>Boots the game (and the server) as a device whose saved login is this openid, token and plat.</summary>
+    static void BootAs(string openid, string token = "", string plat = "guest")
+    {
+        Play.Boot();
+        PlayerPrefs.SetString("openid", openid);
+        PlayerPrefs.SetString("token", token);
+        PlayerPrefs.SetString("plat", plat);
+    }
+
+    [Fact]
+    public void Guest_login_reaches_the_menu_with_the_account_the_server_keeps_for_the_openid()
+    {
+        Play.Boot();
+        AwaitLogin();
+        Play.LiveToScene("Menu", 600);
+        string openid = PlayerPrefs.GetString("openid");
+        Assert.Equal(16, openid.Length);
+        Assert.Equal("guest", PlayerPrefs.GetString("plat"));
+        Assert.False(GlobleData.isOffLineMode);
+        using (Peer same = new Peer())
+        {
+            JsonData account = same.Login(openid);
+            Assert.Equal("ok", account["err"].ToString());
+            Assert.Equal(account["roleId"].ToString(), PlayerData.roleId);
+            Assert.Equal(account["roleId"].ToString(), Text("Canvas/nicky"));
+        }
+        // A new account (the stand-in's choice): 10000 gold, 10 diamonds, level 1.
+        Assert.Equal("10000", Text("Canvas/gold"));
+        Assert.Equal("10", Text("Canvas/dia"));
+        Assert.Equal("1", Text("Canvas/lv"));
+    }
+
+    [Fact]
+    public void A_login_refused_by_the_server_shows_the_failure_panel()
+    {
+        string openid = NewOpenId();
+        BootAs(openid, "wrong", "facebook");
+        ConsolePlayer.Frames(2);
+        using (Peer other = new Peer())
+        {
+            other.Send("facebook_login", "{\"openid\":\"" + openid + "\",\"token\":\"right\",\"plat\":\"facebook\"}");
+            Assert.NotNull(other.WaitFor("facebook_login_rsp"));
+        }
+        // AwaitLogin retries after the first refusal (or a lost login); the refusal, not the retry's
+        // 5 s timeout, brings the panel back at once.
+        AwaitLogin();
+        Play.Live(() => Play.Find("connetFail") != null, 120);
+        Assert.Null(Play.Find("conneSuccess"));
+        ConsolePlayer.Seconds(3);
+        Assert.Equal("Network_menu", Play.Scene);
+    }
+
+    [Fact]
+    public void A_Facebook_login_comes_back_to_the_login_screen_and_logs_in_as_that_account()
+    {
+        Play.Boot();
+        AwaitLogin();
+        Play.Live(LoggedIn, 600);
+        string guest = PlayerData.roleId;
+        App first = Play.Find("App").GetComponent<App>();
+        Play.Click("FaceBokkLogin");
+        Play.Live(() => PlayerPrefs.GetString("plat") == "facebook", 600);
+        Play.Live(() => Play.Find("App") != null && Play.Find("App").GetComponent<App>() != first, 600);
+        AwaitLogin();
+        Play.LiveToScene("Menu", 600);
+        string openid = PlayerPrefs.GetString("openid"), token = PlayerPrefs.GetString("token");
+        Assert.Equal(Facebook.Unity.AccessToken.CurrentAccessToken.UserId, openid);
+        Assert.Equal(Facebook.Unity.AccessToken.CurrentAccessToken.TokenString, token);
+        using (Peer same = new Peer())
+        {
+            same.Send("login", "{\"openid\":\"" + openid + "\",\"token\":\"" + token + "\",\"plat\":\"facebook\"}");
+            JsonData account = JsonMapper.ToObject(same.WaitFor("login_rsp"));
+            Assert.Equal("ok", account["err"].ToString());
+            Assert.NotEqual(guest, account["roleId"].ToString());
+            Assert.Equal(account["roleId"].ToString(), PlayerData.roleId);
+            Assert.Equal(account["roleId"].ToString(), Text("Canvas/nicky"));
+        }
+    }
+
+    [Fact]
+    public void The_menu_refreshes_the_role_and_the_profile_shows_the_accounts_record()
+    {
+        string openid = NewOpenId();
+        BootAs(openid);
+        int roleId;
+        using (Peer same = new Peer())
+        {
+            roleId = (int)same.Login(openid)["roleId"];
+            same.Send("report_endless_req", "{\"maxScore\":4321,\"maxRound\":12}");
+            same.Send("report", "{\"winner\":" + roleId + "}");
+            same.Send("report", "{\"loser\":" + roleId + "}");
+            same.Send("role", null);
+            Assert.NotNull(same.WaitFor("role_rsp"));
+        }
+        AwaitLogin();
+        Play.LiveToScene("Menu", 600);
+        Play.Live(() => GlobleData.userData.user_nickyName != "" + roleId, 600);
+        UserData user = GlobleData.userData;
+        Assert.Equal("Guest" + roleId, user.user_nickyName);
+        Assert.Equal(roleId, user.user_roleId);
+        Assert.Equal(4321, user.user_high_score);
+        Assert.Equal(12, user.user_high_round);
+        Assert.Equal(2, user.user_total_play);
+        Assert.Equal(50, user.user_weekly_win_rate);
+        Assert.Equal(2, user.user_weekly_play);
+
+        Play.Click("btnMydata");
+        Play.ToScene("Network_ziji");
+        Play.Live(() => Text("MyInfo/maxScore") == "4321", 600);
+        Assert.Equal("12", Text("MyInfo/maxRound"));
+        Assert.Equal("2", Text("MyInfo/totalTimes"));
+        Assert.Equal("50%", Text("MyInfo/winRate"));
+        Assert.Equal("Guest" + roleId, PlayerData.nickyName);
+    }
+
+    [Fact]
+    public void The_catalog_is_downloaded_saved_and_shown_by_the_store()
+    {
+        Play.Boot();
+        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string local = Application.dataPath + "/assets/";
+        var kinds = new[]
+        {
+            new { file = "version", saved = "Version", list = (string)null, id = (string)null, cells = (string)null },
+            new { file = "avatar_Info", saved = "AvatarInfo", list = "avatar", id = "avatarId", cells = "AvatarList" },
+            new { file = "bullet_Diamond_Info", saved = "BulletDiamondInfo", list = "bullet_Diamond", id = "bulletDiamindId", cells = "BulletDiamondList" },
+            new { file = "bullet_Gold_Info", saved = "BulletGoldInfo", list = "bullet_Gold", id = "bulletGoldId", cells = "BulletGoldList" },
+            new { file = "cannon_Diamond_Info", saved = "CannonDiamondInfo", list = "cannon_Diamond", id = "cannonDiamondId", cells = "CannonDiamondList" },
+            new { file = "cannon_Gold_Info", saved = "CannonGoldInfo", list = "cannon_Gold", id = "cannonGoldId", cells = "CannonGoldList" },
+        };
+        var pictures = kinds.Where(k => k.list != null).SelectMany(k =>
+            JsonMapper.ToObject(File.ReadAllText(Path.Combine(catalog, k.file + ".json")))[k.list].Cast<JsonData>()
+                .Select(item => local + "Demo/" + k.saved + "/" + item[k.id] + ".png")).ToList();
+        Assert.Equal(18, pictures.Count);
+        Play.Live(() => pictures.All(File.Exists));
+        ConsolePlayer.Frames(10);
+
+        byte[] blank = File.ReadAllBytes(Path.Combine(catalog, "GamePicture/avatar/A_Merry/A_ZG_putong.png"));
+        foreach (string picture in pictures)
+        {
+            Assert.Equal(blank, File.ReadAllBytes(picture));
+        }
+        foreach (var k in kinds)
+        {
+            string served = string.Concat(File.ReadAllLines(Path.Combine(catalog, k.file + ".json")));
+            Assert.Equal(served, WWWCharacter.instance.LoadFile(WWWCharacter.instance.GetTextPath(k.saved)));
+        }
+
+        Play.Live(() => Play.Scene == "Menu" || Play.Find("connetFail") != null);
+        if (Play.Find("connetFail") != null)
+        {
+            Play.Click("reConnet");
+        }
+        Play.LiveToScene("Menu", 600);
+        Play.Click("gamePanel/Store");
+        Play.ToScene("Store");
+        foreach (var k in kinds.Where(k => k.cells != null))
+        {
+            int count = JsonMapper.ToObject(File.ReadAllText(Path.Combine(catalog, k.file + ".json")))[k.list].Count;
+            Assert.Equal(count, Play.Find("StoreManager/" + k.cells).transform.childCount);
+        }
+    }
+}
