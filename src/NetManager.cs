@@ -142,6 +142,11 @@ public class NetManager : MonoBehaviour {
                 InvokeRepeating("SendBeatToServer", 1.0f, 1.0f);
                 Debug.Log(this.port_2 + "start");
             }
+            // The receive thread connects; wait for it (at most 5 s) so a message sent next is not lost.
+            for (float waited = 0; (socket == null || !socket.Connected) && waited < 5f; waited += Time.unscaledDeltaTime)
+            {
+                yield return null;
+            }
         }
 
     }

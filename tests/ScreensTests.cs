@@ -114,14 +114,13 @@ public class ScreensTests
     {
         GlobleData.netMode = 0;
         Play.Boot(true);
-        Play.Until(() => Play.Find("conneSuccess") != null, 600);
-        Play.ToScene("Menu");
+        Play.LiveToScene("Menu");
         Assert.False(GlobleData.isOffLineMode);
 
         // My data: the profile, filled by its role request.
         Play.Click("btnMydata");
         Play.ToScene("Network_ziji");
-        Play.Until(() => Get<Text>("MyInfo/winRate").text.EndsWith("%"), 600);
+        Play.Live(() => Get<Text>("MyInfo/winRate").text.EndsWith("%"), 600);
         Play.Click("Back");
         Play.ToScene("Menu");
 

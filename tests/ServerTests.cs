@@ -22,19 +22,11 @@ public class ServerTests
         return Play.Scene == "Network_menu" && Play.Find("App") != null && Play.Find("conneting") == null && Play.Find("connetFail") == null && Play.Find("conneSuccess") == null;
     }
 
-    /// <summary>
-    /// Waits for App's login to be answered. NetManager.InitSocket ends before its receive thread has
-    /// connected, so App's first login can go out on no socket and be lost; the failure panel then
-    /// shows after App's 30 s and the player's retry button sends it again on the connected socket.
-    /// </summary>
+    /// <summary>Waits for App's login to be answered, one way or the other.</summary>
     static void AwaitLogin()
     {
         ConsolePlayer.Frames(2);
         Play.Live(() => Play.Scene == "Menu" || LoggedIn() || Play.Find("connetFail") != null, 2400);
-        if (Play.Find("connetFail") != null)
-        {
-            Play.Click("reConnet");
-        }
     }
 
     static string NewOpenId() { return Guid.NewGuid().ToString("N").Substring(0, 16); }
@@ -82,10 +74,9 @@ public class ServerTests
             other.Send("facebook_login", "{\"openid\":\"" + openid + "\",\"token\":\"right\",\"plat\":\"facebook\"}");
             Assert.NotNull(other.WaitFor("facebook_login_rsp"));
         }
-        // AwaitLogin retries after the first refusal (or a lost login); the refusal, not the retry's
-        // 5 s timeout, brings the panel back at once.
+        // The refusal, not App's 30 s timeout, brings the panel up.
         AwaitLogin();
-        Play.Live(() => Play.Find("connetFail") != null, 120);
+        Assert.NotNull(Play.Find("connetFail"));
         Assert.Null(Play.Find("conneSuccess"));
         ConsolePlayer.Seconds(3);
         Assert.Equal("Network_menu", Play.Scene);
