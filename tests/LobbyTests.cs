@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Threading;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,20 +27,6 @@ public class LobbyTests
 
     static void Exec(string line) { ConsolePlayer.Execute(line, new StringWriter()); }
 
-    /// <summary>
-    /// Steps until done while replies come over the network: waits (up to 50 ms a time) for the game's
-    /// receive thread to queue a message, then steps a few frames, so game time does not run ahead.
-    /// </summary>
-    static void Net(Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++)
-        {
-            SpinWait.SpinUntil(() => NetManager.waitforSend.Count > 0, 50);
-            ConsolePlayer.StepUntil(done, 12);
-        }
-        Assert.True(done(), "not reached over the network");
-    }
-
     /// <summary>The body of the peer's next packet of that name (the game sent it during the last frames).</summary>
     static JsonData Take(Peer peer, string name)
     {
@@ -57,7 +42,7 @@ public class LobbyTests
         Play.ToScene("Network_menu");
         if (online)
         {
-            Net(() => Play.Scene == "Menu");
+            Play.Live(() => !Active("conneting"));
         }
         else
         {
@@ -76,7 +61,7 @@ public class LobbyTests
         return peer;
     }
 
-    /// <summary>Picks the stake in the menu's select panel (0: 500, 1: 1000, 2: 5000) and waits for the match.</summary>
+    /// <summary>Picks the stake in the menu's select panel (0: 500, 1: 1000, 2: 5000): the match screen opens.</summary>
     static void MatchAt(int button)
     {
         if (Active("gamePanel/Online"))
@@ -92,8 +77,8 @@ public class LobbyTests
         Menu(true);
         Peer peer = Queued(stake);
         MatchAt(button);
-        Net(() => Play.Scene == "NETwork_Select");
-        ConsolePlayer.Frames(2);
+        Play.Live(() => Active("matchSuccess"));
+        Play.ToScene("NETwork_Select");
         return peer;
     }
 
@@ -219,7 +204,7 @@ public class LobbyTests
         // The server took the best score (report_endless_req): the menu's role refresh brings it back.
         Play.Click("GameOver/Menu");
         Play.ToScene("Menu");
-        Net(() => GlobleData.userData.user_high_score == 7);
+        Play.Live(() => GlobleData.userData.user_high_score == 7);
 
         SingleMatch();
         SingleLoss(1);
@@ -270,7 +255,7 @@ public class LobbyTests
         GlobleData.siteNumber = GoldSite.Three;
         SceneManager.LoadScene("Network_connect");
         Play.ToScene("Network_connect");
-        Net(() => Active("matchFail"));
+        Play.Live(() => Active("matchFail"));
         Assert.False(Active("matching"));
         Assert.False(Active("matchSuccess"));
         Assert.True(Active("MatchView/cancel"));
@@ -280,7 +265,7 @@ public class LobbyTests
             GlobleData.siteNumber = GoldSite.Zreo;
             Play.Click("reMatch");
             Assert.False(Active("matchFail"));
-            Net(() => Active("matchSuccess"));
+            Play.Live(() => Active("matchSuccess"));
             Assert.False(Active("MatchView/cancel"));
             Play.ToScene("NETwork_Select");
             Assert.Equal(500, GlobleData.onlineGame.maxGold);
@@ -298,14 +283,14 @@ public class LobbyTests
         UserData before = GlobleData.userData;
         Play.Click("MatchView/cancel");
         Play.ToScene("Menu");
-        Net(() => GlobleData.userData != before);
+        Play.Live(() => GlobleData.userData != before);
 
         using (Peer peer = Queued(1000))
         {
             string early = peer.WaitFor("match_rsp", 1000);
             Assert.True(early == null, early);
             MatchAt(1);
-            Net(() => Active("matchSuccess") && Text("aID") != "");
+            Play.Live(() => Active("matchSuccess") && Text("aID") != "");
             Assert.False(Active("matching"));
             JsonData rsp = JsonMapper.ToObject(peer.WaitFor("match_rsp"));
             bool first = (int)rsp["random_number"] == MyId;
@@ -340,12 +325,12 @@ public class LobbyTests
             Assert.Same(GlobleData.face_5_normal, Get<Image>("blueRoleImage").sprite);
 
             peer.Send("select_transfer", "{\"action\":\"left\"}");
-            Net(() => Text("redRoleText") == "Natalya");
+            Play.Live(() => Text("redRoleText") == "Natalya");
             peer.Send("select_transfer", "{\"action\":\"right\"}");
             peer.Send("select_transfer", "{\"action\":\"right\"}");
-            Net(() => Text("redRoleText") == "Isabella");
+            Play.Live(() => Text("redRoleText") == "Isabella");
             peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Net(() => Active("redReadyChange"));
+            Play.Live(() => Active("redReadyChange"));
             Assert.False(Get<Animator>("redClock").enabled);
 
             // The ready animation's event takes the stake off the shown gold.
@@ -370,7 +355,7 @@ public class LobbyTests
                 ConsolePlayer.Frames(120);
                 Assert.Equal("NETwork_Select", Play.Scene);
                 peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
-                Net(() => Play.Scene == "Network_double");
+                Play.Live(() => Play.Scene == "Network_double");
             }
             else
             {
@@ -389,7 +374,7 @@ public class LobbyTests
         using (Peer peer = ToSelect(0, 500))
         {
             peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Net(() => Active("redReadyChange"));
+            Play.Live(() => Active("redReadyChange"));
             ConsolePlayer.Frames(60 * 8);
             Assert.Equal("NETwork_Select", Play.Scene);
             Play.ToScene("Menu", 60 * 5);
@@ -404,23 +389,25 @@ public class LobbyTests
         {
             Play.Click("Blue/Ready");
             peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Net(() => Get<Animator>("pointer").enabled);
+            Play.Live(() => Active("redReadyChange"));
+            Play.Until(() => Get<Animator>("pointer").enabled);
             if (GlobleData.isHost)
             {
                 peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
-            }
-            Net(() => Play.Scene == "Network_double");
-            ConsolePlayer.Frames(60);
-            if (GlobleData.isHost)
-            {
+                Play.Live(() => Play.Scene == "Network_double");
+                ConsolePlayer.Frames(60);
                 GM.Win(Camp.Red, Vector2.zero);
             }
             else
             {
+                Play.ToScene("Network_double");
+                ConsolePlayer.Frames(60);
+                // The host's "win" (camp 0: red) starts the victory sequence on the guest.
+                GlobleData.winCamp = Camp.Blue;
                 peer.Send("transfer", "{\"msgName\":\"win\",\"camp\":0,\"x\":0.0,\"y\":0.0}");
+                Play.Live(() => GlobleData.winCamp == Camp.Red);
             }
-            Net(() => Play.Scene == "Network_GameOver");
-            ConsolePlayer.Frames(3);
+            Play.ToScene("Network_GameOver");
 
             Assert.True(Get<Animator>("gameOverAnim").GetCurrentAnimatorStateInfo(0).IsName("win_red"));
             Assert.Equal("1000", Text("reduceRedGold"));
@@ -430,7 +417,7 @@ public class LobbyTests
             Assert.Equal(MyId, NetGameOver.instance.ReLoserId());
 
             // report_req names red the winner and this player the loser: the server settles the stake.
-            Net(() => GlobleData.userData.user_gold == 9000);
+            Play.Live(() => GlobleData.userData.user_gold == 9000);
             Exec("send gameOverAnim RedWin");
             Assert.Same(GlobleData.face_0_success, Get<Image>("redImage").sprite);
             Play.Until(() => !Active("blueRdGold"));
@@ -441,7 +428,7 @@ public class LobbyTests
             Play.Click("MatchView/cancel");
             Play.ToScene("Menu");
             // The game over's report counted the game played.
-            Net(() => GlobleData.userData.user_total_play == 1 && GlobleData.userData.user_gold == 9000);
+            Play.Live(() => GlobleData.userData.user_total_play == 1 && GlobleData.userData.user_gold == 9000);
 
             SceneManager.LoadScene("Network_GameOver");
             Play.ToScene("Network_GameOver");

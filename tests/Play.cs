@@ -68,13 +68,16 @@ public static class Play
         ConsolePlayer.Frames(3);
     }
 
-    /// <summary>Like Until, with 2 ms of real time after each frame: for what waits on the network (server stand-in, WWW).</summary>
+    /// <summary>
+    /// Like Until, for what waits on the network (server stand-in, WWW): before each frame it waits
+    /// up to 1/60 s of real time for a server message to arrive, so the game runs at real-time pace.
+    /// </summary>
     public static void Live(Func<bool> done, int maxFrames = 3600)
     {
         for (int i = 0; i < maxFrames && !done(); i++)
         {
+            System.Threading.SpinWait.SpinUntil(() => NetManager.waitforSend.Count > 0, 16);
             ConsolePlayer.Frame();
-            System.Threading.Thread.Sleep(2);
         }
         Assert.True(done(), "condition not reached in " + maxFrames + " live frames");
     }
