@@ -165,6 +165,46 @@ public class GameplayTests
         Assert.Equal(Camp.Red, GlobleData.winCamp);
     }
 
+    /// <summary>Whether this camp's speaker shows the bubble named, with the other mood bubble hidden.</summary>
+    static bool Says(Camp camp, string bubble, string hidden)
+    {
+        Character who = camp == Camp.Blue ? GlobleData.blueCharacter : GlobleData.redCharacter;
+        Transform talk = Play.Find(camp + "Speak/" + who).transform;
+        return talk.Find(bubble).localPosition.x + 100 == talk.Find(hidden).localPosition.x;
+    }
+
+    [Fact]
+    public void A_block_in_the_danger_band_shows_danger_on_that_side_and_success_on_the_other()
+    {
+        Enter("MainSingle");
+        Table(Certain(1, 1, 4, 1));
+        RedBlock(0, -3, 9);
+        ConsolePlayer.Seconds(1.5f);
+        Assert.True(Says(Camp.Blue, "Text1_direnyajing", "Text1_zijiyajing"));
+        Assert.Same(GlobleData.face_0_dangerous, Play.Find("BlueEmotion").GetComponent<SpriteRenderer>().sprite);
+        ConsolePlayer.Seconds(1.2f);
+        Assert.True(Says(Camp.Red, "Text1_zijiyajing", "Text1_direnyajing"));
+        Assert.Same(GlobleData.face_0_success, Play.Find("RedEmotion").GetComponent<SpriteRenderer>().sprite);
+    }
+
+    [Fact]
+    public void Pause_holds_the_match_until_resume_and_back_returns_to_the_menu()
+    {
+        Enter("MainSingle");
+        BlueTurn();
+        Play.Click("pause");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(IM.isPause);
+        Assert.NotNull(Play.Find("pausePanel"));
+        Play.Click("resume");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(Play.Find("pausePanel"));
+        Play.Until(() => !IM.isPause, 60);
+        Play.Click("pause");
+        Play.Click("back");
+        Play.ToScene("Menu", 60);
+    }
+
     [Fact]
     public void A_ball_damages_the_block_it_hits_and_at_zero_the_block_fades_back_to_the_pool()
     {

@@ -135,12 +135,14 @@ public class ScreensTests
         Play.Click("selectPanel/Right");
         ConsolePlayer.Frames(120);
         Assert.Equal(0f, stakes.Find("1").position.x, 1);
-        ConsolePlayer.Execute("drag Stakes 1000 100", new StringWriter());
-        ConsolePlayer.Frames(120);
-        Assert.Equal(0f, stakes.Find("3").position.x, 1);
-        ConsolePlayer.Execute("drag Stakes 0 1500", new StringWriter());
-        ConsolePlayer.Frames(120);
-        Assert.Equal(0f, stakes.Find("0").position.x, 1);
+        // Swipes: under 600 px one step, up to 1400 px two (reaching either end), more jumps to an end.
+        foreach (string swipe in new[] { "800 100 3", "1000 100 5", "500 100 6", "1000 100 8", "0 1500 0", "1000 100 2", "100 1000 0" })
+        {
+            string[] x = swipe.Split(' ');
+            ConsolePlayer.Execute("drag Stakes " + x[0] + " " + x[1], new StringWriter());
+            ConsolePlayer.Frames(120);
+            Assert.Equal(0f, stakes.Find(x[2]).position.x, 1);
+        }
 
         // A stake above the player's gold opens the add-gold panel; one below it goes to matching.
         GlobleData.userData.user_gold = 600;

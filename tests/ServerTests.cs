@@ -143,6 +143,7 @@ public class ServerTests
         Assert.Equal("2", Text("MyInfo/totalTimes"));
         Assert.Equal("50%", Text("MyInfo/winRate"));
         Assert.Equal("Guest" + roleId, PlayerData.nickyName);
+        Assert.Equal(roleId.ToString(), PlayerData.roleId);
     }
 
     [Fact]
@@ -178,12 +179,11 @@ public class ServerTests
             Assert.Equal(served, WWWCharacter.instance.LoadFile(WWWCharacter.instance.GetTextPath(k.saved)));
         }
 
-        Play.Live(() => Play.Scene == "Menu" || Play.Find("connetFail") != null);
-        if (Play.Find("connetFail") != null)
-        {
-            Play.Click("reConnet");
-        }
-        Play.LiveToScene("Menu", 600);
+        JsonData avatarsServed = JsonMapper.ToObject(File.ReadAllText(Path.Combine(catalog, "avatar_Info.json")));
+        AvatarInfo avatars = WWWCharacter.instance.GetAvatarData(WWWCharacter.instance.LoadFile(WWWCharacter.instance.GetTextPath("AvatarInfo")));
+        Assert.Equal(avatarsServed["avatar"].Cast<JsonData>().Select(a => (int)a["price"]), avatars.avatar.Select(a => a.price));
+
+        Play.LiveToScene("Menu");
         Play.Click("gamePanel/Store");
         Play.ToScene("Store");
         foreach (var k in kinds.Where(k => k.cells != null))
