@@ -176,6 +176,7 @@ public class GameplayTests
     [Fact]
     public void A_block_in_the_danger_band_shows_danger_on_that_side_and_success_on_the_other()
     {
+        GlobleData.blueCharacter = GlobleData.redCharacter = Character.Natural;
         Enter("MainSingle");
         Table(Certain(1, 1, 4, 1));
         RedBlock(0, -3, 9);
