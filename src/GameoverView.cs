@@ -3,12 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// When shown, sends a report with this player's id as winner if blue won and as loser otherwise.
+/// When shown, sends a report with this player's id as winner if red's base was reached (blue won) and as loser otherwise.
 /// </summary>
 public class GameoverView : MonoBehaviour {
     void Start () {
         //发胜者,败者
-        if (GlobleData.winCamp == Camp.Blue) {
+        if (GlobleData.winCamp == Camp.Red) {
             JsonData sendData = new JsonData ();
             // int.Parse throws if PlayerData.roleId is not numeric, and then nothing is sent.
             sendData["winner"] = int.Parse (PlayerData.roleId);

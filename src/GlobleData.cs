@@ -283,7 +283,8 @@ public static class  GlobleData
     /// <param name="winFace"></param>
     public static void GetWinCamp(ref string winName, ref Sprite winFace)
     {
-        if(winCamp==Camp.Blue)
+        // winCamp is the camp whose base was reached, so the winner is the other one.
+        if(winCamp==Camp.Red)
         {
 
             switch (blueCharacter)

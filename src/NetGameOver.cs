@@ -156,7 +156,7 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
     void Match()
     {
         GameOverMessage t = new GameOverMessage();
-        if (GlobleData.winCamp == Camp.Red)
+        if (GlobleData.winCamp == Camp.Blue)
         {
             t.winner_Id = GlobleData.onlineGame.redData.user_roleId;
             t.loser_Id = GlobleData.onlineGame.blueData.user_roleId;
@@ -171,7 +171,7 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
 
     public int ReLoserId()
     {
-        return GlobleData.winCamp == Camp.Red ? GlobleData.onlineGame.blueData.user_roleId : GlobleData.onlineGame.redData.user_roleId;
+        return GlobleData.winCamp == Camp.Blue ? GlobleData.onlineGame.blueData.user_roleId : GlobleData.onlineGame.redData.user_roleId;
     }
 
     #endregion

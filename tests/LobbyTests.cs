@@ -212,6 +212,15 @@ public class LobbyTests
         Play.ToScene("SelectSingle");
     }
 
+    static void ShowsWinner(Camp camp)
+    {
+        string name = "";
+        Sprite normal = null, combo = null, dangerous = null, success = null;
+        GlobleData.GetCharacter(camp, ref name, ref normal, ref combo, ref dangerous, ref success);
+        Assert.Equal(name, Text("WinColor/WinName"));
+        Assert.Same(success, Get<Image>("WinColor/WinCharacter").sprite);
+    }
+
     [Fact]
     public void Two_player_game_over_shows_the_winner_and_goes_to_restart_or_menu()
     {
@@ -220,11 +229,8 @@ public class LobbyTests
         GM.Win(Camp.Red, Vector2.zero);
         Play.ToScene("GameOver");
         GameOverScript over = Get<GameOverScript>("GameOver");
-        string name = "";
-        Sprite face = null;
-        GlobleData.GetWinCamp(ref name, ref face);
-        Assert.Equal(name, Text("WinColor/WinName"));
-        Assert.Same(face, Get<Image>("WinColor/WinCharacter").sprite);
+        // Red's base was reached: blue's character is shown as the winner.
+        ShowsWinner(Camp.Blue);
         Assert.Same(over.blue, Get<Image>("WinColor/beijingkuang").sprite);
         Assert.True(Active("GameOver/win"));
         Assert.False(Active("GameOver/fail"));
@@ -238,8 +244,8 @@ public class LobbyTests
         ConsolePlayer.Frames(60);
         GM.Win(Camp.Blue, Vector2.zero);
         Play.ToScene("GameOver");
-        Assert.Equal(GlobleData.name_5, Text("WinColor/WinName"));
-        Assert.Same(GlobleData.face_5_success, Get<Image>("WinColor/WinCharacter").sprite);
+        Assert.Equal(Character.Sister, GlobleData.blueCharacter);
+        ShowsWinner(Camp.Red);
         Assert.Same(Get<GameOverScript>("GameOver").red, Get<Image>("WinColor/beijingkuang").sprite);
         Assert.True(Active("GameOver/fail"));
         Assert.False(Active("GameOver/win"));
@@ -414,10 +420,10 @@ public class LobbyTests
             Assert.Equal("+2000", Text("blueRdGold"));
             Assert.Equal(GlobleData.onlineGame.redData.user_nickyname, Text("NetGameOver/redName"));
             Assert.Equal(GlobleData.name_0, Text("blueRoleName"));
-            Assert.Equal(MyId, NetGameOver.instance.ReLoserId());
+            Assert.Equal(GlobleData.onlineGame.redData.user_roleId, NetGameOver.instance.ReLoserId());
 
-            // report_req names red the winner and this player the loser: the server settles the stake.
-            Play.Live(() => GlobleData.userData.user_gold == 9000);
+            // Red's base was reached: report_req names this player the winner and red the loser, the server settles the stake.
+            Play.Live(() => GlobleData.userData.user_gold == 11000);
             Exec("send gameOverAnim RedWin");
             Assert.Same(GlobleData.face_0_success, Get<Image>("redImage").sprite);
             Play.Until(() => !Active("blueRdGold"));
@@ -427,8 +433,8 @@ public class LobbyTests
             Play.ToScene("Network_connect");
             Play.Click("MatchView/cancel");
             Play.ToScene("Menu");
-            // The game over's report counted the game played.
-            Play.Live(() => GlobleData.userData.user_total_play == 1 && GlobleData.userData.user_gold == 9000);
+            // The game over's report counted the game played and won.
+            Play.Live(() => GlobleData.userData.user_total_play == 1 && GlobleData.userData.user_total_win == 1 && GlobleData.userData.user_gold == 11000);
 
             SceneManager.LoadScene("Network_GameOver");
             Play.ToScene("Network_GameOver");
