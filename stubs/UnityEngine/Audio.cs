@@ -48,7 +48,7 @@ namespace UnityEngine
         public override string Describe()
         {
             if (clip == null) return null;
-            return "audio " + clip.name + (isPlaying ? " playing" : "");
+            return "audio " + clip.name + (isPlaying ? (AudioListener.pause ? " paused" : " playing") : "");
         }
     }
 
