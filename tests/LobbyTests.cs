@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -371,6 +372,65 @@ public class LobbyTests
             ConsolePlayer.Frames(3);
             Assert.True(Active("RedCharacter/Yandere"));
             Assert.True(Active("BlueCharacter/Sister"));
+        }
+    }
+
+    /// <summary>The peer's next "transfer" of that msgName, skipping the others.</summary>
+    static JsonData TakeTransfer(Peer peer, string msgName)
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            JsonData t = Take(peer, "transfer");
+            if ((string)t["msgName"] == msgName)
+            {
+                return t;
+            }
+        }
+        throw new Xunit.Sdk.XunitException("the peer got no " + msgName + " transfer");
+    }
+
+    [Fact]
+    public void Online_match_carries_rows_and_shots_to_the_other_player_mirrored()
+    {
+        using (Peer peer = ToSelect(0, 500))
+        {
+            Play.Click("Blue/Ready");
+            peer.Send("select_transfer", "{\"action\":\"ready\"}");
+            Play.Live(() => Active("redReadyChange"));
+            Play.Until(() => Get<Animator>("pointer").enabled);
+            if (GlobleData.isHost)
+            {
+                peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
+            }
+            Play.Live(() => Play.Scene == "Network_double");
+            MapManager map = GM.GetComponent<MapManager>();
+            if (GlobleData.isHost)
+            {
+                // The host's rows go to the other player as they stand on its board.
+                Play.Live(() => map.Items(Camp.Blue).Count > 0);
+                JsonData row = TakeTransfer(peer, "spawn");
+                Assert.Equal((int)Camp.Blue, (int)row["camp"]);
+                foreach (JsonData m in row["prefabList"])
+                {
+                    Assert.Contains(map.Items(Camp.Blue), o => o.transform.position == new Vector3((int)m["x"], (int)m["y"], 0));
+                }
+            }
+            else
+            {
+                // The host's row arrives mirrored: x and y negated, camps swapped.
+                peer.Send("transfer", "{\"msgName\":\"spawn\",\"camp\":0,\"index\":1,\"prefabList\":[{\"prefabName\":\"Block\",\"x\":2,\"y\":1,\"hp\":3,\"maxHp\":3}]}");
+                Play.Live(() => map.Items(Camp.Red).Count > 0);
+                Block block = map.Items(Camp.Red)[0].GetComponent<Block>();
+                Assert.Equal(new Vector3(-2, -1, 0), block.transform.position);
+                Assert.Equal(Camp.Red, block.camp);
+                Assert.Equal(3, block.hp);
+            }
+            // The other player's shot, blue on its screen, fires red's cannon the opposite way.
+            peer.Send("transfer", "{\"msgName\":\"input\",\"x\":0.6,\"y\":0.8}");
+            Play.Live(() => UnityEngine.Object.FindObjectsOfType<Bullet>().Any(b => b.camp == Camp.Red));
+            Bullet ball = UnityEngine.Object.FindObjectsOfType<Bullet>().First(b => b.camp == Camp.Red);
+            Assert.Equal(-0.6f, ball.Direction.x, 3);
+            Assert.Equal(-0.8f, ball.Direction.y, 3);
         }
     }
 
