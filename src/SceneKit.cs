@@ -36,4 +36,12 @@ public static class SceneKit
         go.AddComponent<Image>();
         return go.AddComponent<Button>();
     }
+
+    /// <summary>A blank named sprite, where a scene holds art that is not rebuilt.</summary>
+    public static Sprite Blank(string name)
+    {
+        Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        sprite.name = name;
+        return sprite;
+    }
 }

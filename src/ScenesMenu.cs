@@ -244,13 +244,6 @@ public static class ScenesMenu
         return panel;
     }
 
-    static Sprite Blank(string name)
-    {
-        Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-        sprite.name = name;
-        return sprite;
-    }
-
     public static void Rank()
     {
         Transform root = Node("Canvas").transform;

@@ -87,8 +87,8 @@ public static class ScenesPlay
     {
         Transform t = GameOverPanel(GameMode.Double);
         GameOverScript over = t.GetComponent<GameOverScript>();
-        over.red = Frame("red");
-        over.blue = Frame("blue");
+        over.red = Blank("red");
+        over.blue = Blank("blue");
         over.winObj = Label("win", t, "You win").gameObject;
         over.failObj = Label("fail", t, "You lose").gameObject;
         over.winObj.SetActive(false);
@@ -109,13 +109,6 @@ public static class ScenesPlay
         Btn("Restart", over.transform);
         Node("WinColor", over.transform);
         return over.transform;
-    }
-
-    static Sprite Frame(string name)
-    {
-        Sprite sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-        sprite.name = name;
-        return sprite;
     }
 
     public static void Network_connect()
@@ -143,7 +136,7 @@ public static class ScenesPlay
         Transform t = select.transform;
         select.enterAnima = canvas.gameObject.AddComponent<Animator>();
         select.enterAnima.enabled = false;
-        select.hasReady = Frame("hasReady");
+        select.hasReady = Blank("hasReady");
 
         Transform blue = Node("Blue", t).transform;
         select.blueName = Label("blueName", blue);
