@@ -375,6 +375,20 @@ public class LobbyTests
         }
     }
 
+    /// <summary>Both sides ready in the online select; the host waits for the other's "enterplay", then both play.</summary>
+    static void ToMatch(Peer peer)
+    {
+        Play.Click("Blue/Ready");
+        peer.Send("select_transfer", "{\"action\":\"ready\"}");
+        Play.Live(() => Active("redReadyChange"));
+        Play.Until(() => Get<Animator>("pointer").enabled);
+        if (GlobleData.isHost)
+        {
+            peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
+        }
+        Play.Live(() => Play.Scene == "Network_double");
+    }
+
     /// <summary>The peer's next "transfer" of that msgName, skipping the others.</summary>
     static JsonData TakeTransfer(Peer peer, string msgName)
     {
@@ -394,15 +408,7 @@ public class LobbyTests
     {
         using (Peer peer = ToSelect(0, 500))
         {
-            Play.Click("Blue/Ready");
-            peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Play.Live(() => Active("redReadyChange"));
-            Play.Until(() => Get<Animator>("pointer").enabled);
-            if (GlobleData.isHost)
-            {
-                peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
-            }
-            Play.Live(() => Play.Scene == "Network_double");
+            ToMatch(peer);
             MapManager map = GM.GetComponent<MapManager>();
             if (GlobleData.isHost)
             {
@@ -453,21 +459,14 @@ public class LobbyTests
     {
         using (Peer peer = ToSelect(1, 1000))
         {
-            Play.Click("Blue/Ready");
-            peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Play.Live(() => Active("redReadyChange"));
-            Play.Until(() => Get<Animator>("pointer").enabled);
+            ToMatch(peer);
+            ConsolePlayer.Frames(60);
             if (GlobleData.isHost)
             {
-                peer.Send("select_transfer", "{\"msgName\":\"enterplay\"}");
-                Play.Live(() => Play.Scene == "Network_double");
-                ConsolePlayer.Frames(60);
                 GM.Win(Camp.Red, Vector2.zero);
             }
             else
             {
-                Play.ToScene("Network_double");
-                ConsolePlayer.Frames(60);
                 // The host's "win" (camp 0: red) starts the victory sequence on the guest.
                 GlobleData.winCamp = Camp.Blue;
                 peer.Send("transfer", "{\"msgName\":\"win\",\"camp\":0,\"x\":0.0,\"y\":0.0}");
