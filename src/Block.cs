@@ -10,15 +10,13 @@ public class Block : MonoBehaviour, IDamageHandler
 {
     public Camp camp;
     public int hp;
-    public int maxHp;
     public GameObject breakEffect;
     bool fading;
 
-    public void SetUp(Camp c, int hitPoints, int max)
+    public void SetUp(Camp c, int hitPoints)
     {
         camp = c;
         hp = hitPoints;
-        maxHp = max;
         fading = false;
         GetComponent<BoxCollider2D>().enabled = true;
         GetComponent<SpriteRenderer>().color = c == Camp.Blue ? Color.blue : Color.red;

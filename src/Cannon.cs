@@ -37,18 +37,23 @@ public class Cannon : MonoBehaviour
     void OpenTurn()
     {
         turnOpen = true;
-        InputManager im = GameManger.instance.GetComponent<InputManager>();
-        if (camp == Camp.Blue)
-        {
-            im.BlueInput(true);
-        }
-        else
-        {
-            im.RedInput(true);
-        }
+        SetInput(true);
         if (GameManger.instance.isOnllion)
         {
             Clock().enabled = true;
+        }
+    }
+
+    void SetInput(bool on)
+    {
+        InputManager im = GameManger.instance.GetComponent<InputManager>();
+        if (camp == Camp.Blue)
+        {
+            im.BlueInput(on);
+        }
+        else
+        {
+            im.RedInput(on);
         }
     }
 
@@ -110,15 +115,7 @@ public class Cannon : MonoBehaviour
         }
         turnOpen = false;
         Clock().enabled = false;
-        InputManager im = GameManger.instance.GetComponent<InputManager>();
-        if (camp == Camp.Blue)
-        {
-            im.BlueInput(false);
-        }
-        else
-        {
-            im.RedInput(false);
-        }
+        SetInput(false);
         yield return null;
         GameManger.instance.OverMyRound();
     }

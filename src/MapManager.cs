@@ -230,7 +230,7 @@ public class MapManager : MonoBehaviour, IRecieveFromServer
         GameObject o = PoolManager.instance.Take(prefab, new Vector3(m.x, m.y, 0));
         if (m.prefabName == "Block")
         {
-            o.GetComponent<Block>().SetUp(camp, m.hp, m.maxHp);
+            o.GetComponent<Block>().SetUp(camp, m.hp);
         }
         else
         {

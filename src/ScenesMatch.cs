@@ -59,10 +59,10 @@ public static class ScenesMatch
         gm.bluDestroys = new GameObject[0];
         gm.redKo = Node("redKo", gmT, false);
         gm.blueKo = Node("blueKo", gmT, false);
-        gm.backAud = AudioClip.Create("back", 1, 1, 44100, false);
-        gm.winAud = AudioClip.Create("win", 1, 1, 44100, false);
-        gm.koAud = AudioClip.Create("ko", 1, 1, 44100, false);
-        gm.brokeAud = AudioClip.Create("broke", 1, 1, 44100, false);
+        gm.backAud = GameStart.Clip("back");
+        gm.winAud = GameStart.Clip("win");
+        gm.koAud = GameStart.Clip("ko");
+        gm.brokeAud = GameStart.Clip("broke");
 
         GameObject ball = Resources.Load<GameObject>("Gameplay/Ball");
         gm.bluePannel = Panel("bluePannel", "BlueCannon", Camp.Blue, -5, ball, out im.blueCannon, out im.blueCan, out im.blueLine);
@@ -148,7 +148,7 @@ public static class ScenesMatch
             SpeakManager sm = talk.AddComponent<SpeakManager>();
             sm.character = (Character)i;
             sm.camp = camp;
-            sm.aud = AudioClip.Create(prefix + "Talk" + i, 1, 1, 44100, false);
+            sm.aud = GameStart.Clip(prefix + "Talk" + i);
         }
 
         GameObject face = Node(prefix + "Emotion", side);

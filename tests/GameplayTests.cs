@@ -100,7 +100,7 @@ public class GameplayTests
     static Block RedBlock(float x, float y, int hp)
     {
         Block b = Put("Block", x, y).GetComponent<Block>();
-        b.SetUp(Camp.Red, hp, hp);
+        b.SetUp(Camp.Red, hp);
         return b;
     }
 
@@ -214,7 +214,7 @@ public class GameplayTests
         BlueTurn();
         Block b = Blocks(Camp.Red)[0];
         b.transform.position = new Vector3(0, 0, 0);
-        b.SetUp(Camp.Red, 2, 2);
+        b.SetUp(Camp.Red, 2);
         BlueAt(0, 0);
         BlueTurn();
         Assert.Equal(1, b.hp);

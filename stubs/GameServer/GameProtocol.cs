@@ -111,7 +111,7 @@ namespace GameServer
             if (s.closed) return;
             s.closed = true;
             sessions.Remove(s);
-            foreach (int stake in waiting.Where(w => w.Value == s).Select(w => w.Key).ToList()) waiting.Remove(stake);
+            Unqueue(s);
             s.room = null;
             s.outbox.CompleteAdding();
             s.socket.Close();
@@ -408,25 +408,14 @@ namespace GameServer
             return list;
         }
 
-        /// <summary>googleplay_pay (Google's purchase data): credits coin_N as N gold, diamond_N as N diamonds.</summary>
+        /// <summary>
+        /// googleplay_pay (Google's purchase data): Google Play can't be asked here to confirm the
+        /// purchase, so like the billing stand-in it stays unpaid: "fail", nothing credited.
+        /// </summary>
         void Pay(Session s, string product)
         {
-            string[] p = product.Split('_');
-            int n = 0;
-            bool ok = s.account != null && p.Length == 2 && (p[0] == "coin" || p[0] == "diamond") && int.TryParse(p[1], out n) && n > 0;
-            if (ok)
-            {
-                if (p[0] == "coin") s.account.gold += n;
-                else s.account.diamond += n;
-                accounts.Save();
-            }
-            JsonData d = Obj("err", ok ? "ok" : "fail");
+            JsonData d = Obj("err", "fail");
             d["purchasedProductId"] = product;
-            if (ok)
-            {
-                d["gold"] = s.account.gold;
-                d["diamond"] = s.account.diamond;
-            }
             Send(s, "googleplay_rsp", d);
         }
 

@@ -10,14 +10,11 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static NetworkReachability internetReachability { get { return ConsolePlayer.Reachability; } }
         public static string version { get { return "1.0"; } }
         public static string dataPath { get { return Folder("Data"); } }
         public static string persistentDataPath { get { return Folder("persistent"); } }
-        public static string streamingAssetsPath { get { return Folder("StreamingAssets"); } }
         static string Folder(string sub)
         {
             string dir = Path.Combine(ConsolePlayer.DataFolder, sub);
@@ -26,7 +23,6 @@ namespace UnityEngine
         }
 
         public static string loadedLevelName { get { return World.activeScene.name; } }
-        public static void LoadLevel(string name) { SceneLoader.Request(name, false, null); }
         public static void LoadLevelAdditive(string name) { SceneLoader.Request(name, true, null); }
         public static bool UnloadLevel(string name) { return SceneLoader.Unload(name); }
 

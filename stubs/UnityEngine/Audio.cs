@@ -20,8 +20,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool loop;
-        public bool mute;
         [SerializeField] bool playing;
         // Names of the clips given to PlayOneShot, oldest first (what a test can check).
         public List<string> oneShots = new List<string>();

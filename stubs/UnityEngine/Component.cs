@@ -42,6 +42,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour) World.Refresh((MonoBehaviour)this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
     }
 }

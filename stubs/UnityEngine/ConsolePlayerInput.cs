@@ -53,7 +53,6 @@ namespace UnityEngine
             AudioListener.volume = 1;
             AudioSource.lastClipAtPoint = null;
             Facebook.Unity.FB.Reset();
-            Purchasing.StandPurchasing.Reset();
         }
 
         // Down now and not being released before the next frame.

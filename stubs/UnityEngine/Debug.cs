@@ -14,12 +14,10 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(Text(message)); }
         public static void Log(object message, Object context) { Write(Text(message)); }
-        public static void LogFormat(string format, params object[] args) { Write(string.Format(format, args)); }
         public static void LogWarning(object message) { Write(Text(message)); }
         public static void LogWarning(object message, Object context) { Write(Text(message)); }
         public static void LogError(object message) { Write(Text(message)); }
         public static void LogError(object message, Object context) { Write(Text(message)); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(string.Format(format, args)); }
         public static void LogException(Exception e, Object context) { LogException(e); }
         public static void LogException(Exception e)
         {
@@ -30,9 +28,5 @@ namespace UnityEngine
         }
         public static void Assert(bool condition) { if (!condition) Write("Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: " + Text(message)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine.Events
         [NonSerialized] List<UnityAction> calls;
 
         public void AddListener(UnityAction call) { (calls ?? (calls = new List<UnityAction>())).Add(call); }
-        public void RemoveListener(UnityAction call) { if (calls != null) calls.Remove(call); }
-        public void RemoveAllListeners() { if (calls != null) calls.Clear(); }
 
         public void Invoke()
         {

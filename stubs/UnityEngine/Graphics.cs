@@ -38,8 +38,6 @@ namespace UnityEngine
             return png ?? BlankPng(width, height);
         }
 
-        public void Apply() { }
-
         static int BigEndian(byte[] b, int i)
         {
             return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3];
@@ -111,7 +109,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public int sortingOrder;
 
         public bool enabled
         {

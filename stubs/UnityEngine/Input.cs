@@ -25,19 +25,11 @@ namespace UnityEngine
 
         public static int touchCount { get { return down ? 1 : 0; } }
         public static Touch[] touches { get { return down ? new[] { finger } : new Touch[0]; } }
-        public static Touch GetTouch(int index)
-        {
-            if (index >= touchCount) throw new System.ArgumentException("Index out of bounds.");
-            return finger;
-        }
 
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButton(int button) { return button == 0 && down && finger.phase != TouchPhase.Ended; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down && finger.phase == TouchPhase.Began; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && down && finger.phase == TouchPhase.Ended; }
 
         public static float GetAxis(string axisName) { return 0; }
-        public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
 
         // At each frame start: Began on the frame after `touch`, then Moved/Stationary, Ended on the

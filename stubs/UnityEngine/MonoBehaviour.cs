@@ -21,17 +21,9 @@ namespace UnityEngine
             }
             return Coroutines.Start(this, (IEnumerator)r, methodName);
         }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
         public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Coroutines.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { Coroutines.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking() { return Coroutines.invokes.Exists(i => i.owner == this); }
-        public bool IsInvoking(string methodName) { return Coroutines.invokes.Exists(i => i.owner == this && i.method == methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }

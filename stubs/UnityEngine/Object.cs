@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static implicit operator bool(Object o) { return (object)o != null && !o.destroyed; }
@@ -29,7 +28,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj) World.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) World.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

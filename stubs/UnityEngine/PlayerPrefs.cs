@@ -64,14 +64,11 @@ namespace UnityEngine
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) { lock (gate) return All().ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) { if (All().Remove(key)) Write(); } }
-        public static void DeleteAll() { lock (gate) { All().Clear(); Write(); } }
         public static void Save() { lock (gate) Write(); }
 
         internal static void Reset() { lock (gate) prefs = null; }

@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP (UnityEngine.Purchasing, .Security, MiniJson), a billing service: products register, every purchase ends unpaid unless a test allows one.
+// Stand-in for Unity IAP (UnityEngine.Purchasing, .Security, MiniJson), a billing service: products register, every purchase ends unpaid.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,7 +54,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition;
         public bool availableToPurchase;
         public string receipt;
-        public string transactionID;
     }
 
     public class ProductCollection
@@ -100,16 +99,10 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    // The billing stand-in's own controls and store.
+    // The billing stand-in's store.
     public static class StandPurchasing
     {
         internal const string StoreName = "GooglePlay";
-        static bool succeedNext;
-
-        // Tests only: the next purchase succeeds (ProcessPurchase with a receipt) instead of failing unpaid.
-        public static void SucceedNextPurchase() { succeedNext = true; }
-
-        internal static void Reset() { succeedNext = false; }
 
         internal class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {
@@ -124,29 +117,10 @@ namespace UnityEngine.Purchasing
                 InitiatePurchase(collection.WithID(productId) ?? new Product { definition = new ProductDefinition { id = productId, storeSpecificId = productId } });
             }
 
-            // Unpaid: ends in OnPurchaseFailed(PaymentDeclined), unless SucceedNextPurchase was called.
+            // Unpaid: every purchase ends in OnPurchaseFailed (ProductUnavailable or PaymentDeclined).
             public void InitiatePurchase(Product product)
             {
-                if (!product.availableToPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
-                if (!succeedNext) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
-                succeedNext = false;
-                string tx = "stand-" + Guid.NewGuid().ToString("N");
-                JsonData purchase = new JsonData();
-                purchase["orderId"] = tx;
-                purchase["productId"] = product.definition.storeSpecificId;
-                purchase["purchaseTime"] = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
-                purchase["purchaseState"] = 0;
-                purchase["purchaseToken"] = tx;
-                JsonData payload = new JsonData();
-                payload["json"] = purchase.ToJson();
-                payload["signature"] = "stand-in";
-                JsonData receipt = new JsonData();
-                receipt["Store"] = StoreName;
-                receipt["TransactionID"] = tx;
-                receipt["Payload"] = payload.ToJson();
-                product.transactionID = tx;
-                product.receipt = receipt.ToJson();
-                listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+                listener.OnPurchaseFailed(product, product.availableToPurchase ? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.ProductUnavailable);
             }
 
             public T GetExtension<T>() where T : IStoreExtension { return this is T ? (T)(object)this : default(T); }

@@ -34,8 +34,6 @@ namespace UnityEngine
             return sprite;
         }
 
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-
         internal static void Reset() { prefabs.Clear(); sprites.Clear(); }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     internal static class SceneLoader
@@ -81,7 +80,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public bool isLoaded { get; internal set; }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -94,11 +92,6 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             return SceneLoader.Request(sceneName, mode == LoadSceneMode.Additive, op) ? op : null;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return new AsyncOperation { isDone = SceneLoader.Unload(sceneName), progress = 1f };
-        }
         public static Scene GetActiveScene() { return new Scene { name = World.activeScene.name, isLoaded = true }; }
-        public static int sceneCount { get { return World.loaded.Count; } }
     }
 }

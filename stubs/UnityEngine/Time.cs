@@ -12,11 +12,7 @@ namespace UnityEngine
         public static float deltaTime { get { return (float)(Step * scale); } }
         public static float unscaledDeltaTime { get { return (float)Step; } }
         public static float fixedDeltaTime { get { return (float)Step; } set { } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get { return (float)timeD; } }
-        public static float fixedTime { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static int frameCount { get { return frames; } }
 
         internal static void Advance() { frames++; unscaledD += Step; timeD += Step * scale; }
