@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour
 
     void FixedUpdate()
     {
-        if (done || Time.timeScale == 0)
+        if (done)
         {
             return;
         }

@@ -232,10 +232,6 @@ public class MapManager : MonoBehaviour, IRecieveFromServer
         {
             o.GetComponent<Block>().SetUp(camp, m.hp);
         }
-        else
-        {
-            o.GetComponent<Prop>().camp = camp;
-        }
         items[(int)camp].Add(o);
     }
 

@@ -19,7 +19,6 @@ public class Prop : MonoBehaviour, IPropHandler
     }
 
     public Kind kind;
-    public Camp camp;
 
     public void OnProp(GameObject obj)
     {

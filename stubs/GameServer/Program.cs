@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.InteropServices;
 using System.Threading;
 
 namespace GameServer
@@ -29,23 +28,7 @@ namespace GameServer
             GameServerHost host = new GameServerHost(http, tcp1, tcp2, data);
             host.Start();
             Console.WriteLine("GameServer: http 127.0.0.1:" + http + ", tcp " + tcp1 + "," + tcp2 + ", data " + Path.GetFullPath(data));
-            // A pipe or file on stdin: "quit" or its end stops the server. A terminal or /dev/null (a
-            // command started with & from a script): it runs until killed, and never reads a terminal
-            // from the background.
-            if (!Console.IsInputRedirected || StdinIsDevNull()) Thread.Sleep(Timeout.Infinite);
-            string line;
-            while ((line = Console.ReadLine()) != null && line.Trim() != "quit") { }
-            host.Stop();
-        }
-
-        [DllImport("libc")]
-        static extern int readlink(string path, byte[] buf, int size);
-
-        static bool StdinIsDevNull()
-        {
-            byte[] b = new byte[64];
-            int n = readlink("/proc/self/fd/0", b, b.Length);
-            return n > 0 && System.Text.Encoding.ASCII.GetString(b, 0, n) == "/dev/null";
+            Thread.Sleep(Timeout.Infinite);
         }
     }
 
@@ -82,12 +65,8 @@ namespace GameServer
             }
         }
 
-        public void Stop()
-        {
-            foreach (TcpListener l in listeners) l.Stop();
-            http.Close();
-            game.CloseAll();
-        }
+        /// <summary>Who moves first in the rooms matched from now on: null at random, true the player who queued first (for tests).</summary>
+        public bool? FirstQueued { set { game.firstQueued = value; } }
 
         void Accept(TcpListener listener)
         {

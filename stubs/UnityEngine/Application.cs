@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application (platform, reachability, data folders, old level API, Quit, OpenURL).
+// Stand-in for the Unity engine (UnityEngine): Application (platform, reachability, data folders, old level API).
 using System.IO;
 
 namespace UnityEngine
@@ -10,9 +10,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isPlaying { get { return true; } }
         public static NetworkReachability internetReachability { get { return ConsolePlayer.Reachability; } }
-        public static string version { get { return "1.0"; } }
         public static string dataPath { get { return Folder("Data"); } }
         public static string persistentDataPath { get { return Folder("persistent"); } }
         static string Folder(string sub)
@@ -25,8 +23,5 @@ namespace UnityEngine
         public static string loadedLevelName { get { return World.activeScene.name; } }
         public static void LoadLevelAdditive(string name) { SceneLoader.Request(name, true, null); }
         public static bool UnloadLevel(string name) { return SceneLoader.Unload(name); }
-
-        public static void Quit() { Debug.Log("Application.Quit"); ConsolePlayer.quitRequested = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
     }
 }

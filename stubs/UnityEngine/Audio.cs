@@ -5,15 +5,11 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        int samples, channels, frequency;
-
         // A named blank placeholder clip.
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            return new AudioClip { name = name };
         }
-
-        public float length { get { return frequency > 0 ? (float)samples / frequency : 0; } }
     }
 
     public class AudioSource : Behaviour

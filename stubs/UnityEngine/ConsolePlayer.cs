@@ -19,7 +19,6 @@ namespace UnityEngine
         /// <summary>What Application.internetReachability answers (tests may set NotReachable).</summary>
         public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-        internal static volatile bool quitRequested;
         static Stopwatch runClock;
         static double runWaitUntil;
 
@@ -190,7 +189,7 @@ namespace UnityEngine
             long frames = 0;
             try
             {
-                while (!quitRequested)
+                while (true)
                 {
                     string line;
                     bool stop = false;
@@ -217,7 +216,6 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.Reset();
             Time.Reset();
-            quitRequested = false;
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             OnReset();
         }

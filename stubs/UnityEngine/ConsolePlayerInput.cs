@@ -77,7 +77,7 @@ namespace UnityEngine
             if (handlers.Count == 0) { output.WriteLine("nothing to click on " + path); return; }
             Camera cam = Camera.main;
             Vector2 at = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : new Vector2(Screen.width / 2f, Screen.height / 2f);
-            PointerEventData e = new PointerEventData { position = at, pressPosition = at };
+            PointerEventData e = new PointerEventData { position = at };
             foreach (IPointerClickHandler h in handlers) Safely(() => h.OnPointerClick(e));
         }
 
@@ -91,7 +91,7 @@ namespace UnityEngine
             List<IEndDragHandler> end = Handlers<IEndDragHandler>(go);
             if (begin.Count + drag.Count + end.Count == 0) { output.WriteLine("nothing to drag on " + path); return; }
             Vector2 p0 = new Vector2(x0, Screen.height / 2f), p1 = new Vector2(x1, Screen.height / 2f);
-            PointerEventData e = new PointerEventData { position = p0, pressPosition = p0 };
+            PointerEventData e = new PointerEventData { position = p0 };
             foreach (IPointerDownHandler h in Handlers<IPointerDownHandler>(go)) Safely(() => h.OnPointerDown(e));
             foreach (IBeginDragHandler h in begin) Safely(() => h.OnBeginDrag(e));
             e.position = p1;

@@ -26,7 +26,5 @@ namespace UnityEngine
                 .Where(l => l.Length > 0 && !l.Contains("System.Reflection.") && !l.Contains("UnityEngine.World.")));
             Write(e.GetType().Name + ": " + e.Message + (stack.Length > 0 ? Environment.NewLine + stack : ""));
         }
-        public static void Assert(bool condition) { if (!condition) Write("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Assertion failed: " + Text(message)); }
     }
 }
