@@ -18,6 +18,8 @@ public class MyInfoUI : MonoBehaviour
     public void SetMyInfo()
     {
         face.sprite = PlayerData.icon;
+        nickyName.text = PlayerData.nickyName;
+        perWeek.text = PlayerData.goldPerWeek;
         totalTimes.text = PlayerData.battleCount.ToString();
         if (PlayerData.battleCount == 0)
             winRate.text = "0%";

@@ -31,10 +31,10 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
         switch (GlobleData.winCamp)
         {
             case Camp.Red:
-                gameOverAnim.Play("win_red");
+                gameOverAnim.Play("win_blue");
                 break;
             case Camp.Blue:
-                gameOverAnim.Play("win_blue");
+                gameOverAnim.Play("win_red");
                 break;
         }
         btnRtHome.onClick.AddListener(BtnRtHomeEvent);

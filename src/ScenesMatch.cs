@@ -78,8 +78,8 @@ public static class ScenesMatch
         gm.roundText = Label("round", canvas, "1");
         gm.roundText2 = Label("round2", canvas, "1");
         gm.combosTime = 2;
-        gm.blueCombosObj = Combos<bluecombos>("bluecombos", canvas, out gm.blueAnim, out gm.blueCbNbObj, out gm.blueText);
-        gm.redCombosObj = Combos<redcombos>("redcombos", canvas, out gm.redAnim, out gm.redCbNbObj, out gm.redText);
+        gm.blueCombosObj = Combos<bluecombos>("bluecombos", canvas, "END_ziti_xiaoshi_001", "BlueClose", out gm.blueAnim, out gm.blueCbNbObj, out gm.blueText);
+        gm.redCombosObj = Combos<redcombos>("redcombos", canvas, "ziti_xiaoshi_002", "RedClose", out gm.redAnim, out gm.redCbNbObj, out gm.redText);
         gm.hurryObj = Node("hurry", canvas, false);
         gm.blueClock = Clock("blueClock", canvas, im.blueCannon);
         gm.redClock = Clock("redClock", canvas, im.redCannon);
@@ -110,20 +110,26 @@ public static class ScenesMatch
         return panel.transform;
     }
 
-    static GameObject Combos<T>(string name, Transform canvas, out Animator anim, out GameObject cbNb, out Text text) where T : Component
+    /// <summary>A combo counter; its fade-out clip hides it (the clip's event calls close).</summary>
+    static GameObject Combos<T>(string name, Transform canvas, string fadeOut, string close, out Animator anim, out GameObject cbNb, out Text text) where T : Component
     {
         GameObject obj = Node(name, canvas, false);
         obj.AddComponent<T>();
         anim = obj.AddComponent<Animator>();
+        anim.AddEvent(fadeOut, 0.5f, close);
         cbNb = Node("cbNb", obj.transform);
         text = Label("Text", cbNb.transform, "0");
         return obj;
     }
 
+    /// <summary>A turn clock (run online only, by Cannon): the hurry at 10 s, the turn passes at 15 s.</summary>
     static Animator Clock(string name, Transform canvas, Cannon cannon)
     {
         Animator clock = Add<Animator>(name, canvas);
         clock.enabled = false;
+        clock.defaultState = "clock";
+        clock.AddEvent("clock", 10, "OpenHurry");
+        clock.AddEvent("clock", 15, "SwitchRole");
         clock.gameObject.AddComponent<NetRoundTime>().cannon = cannon;
         return clock;
     }

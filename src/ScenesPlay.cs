@@ -153,8 +153,11 @@ public static class ScenesPlay
         select.ready = Btn("Ready", blue);
         select.blueClock = Add<Animator>("blueClock", blue);
         select.blueClock.gameObject.AddComponent<TimeEvent>();
+        select.blueClock.defaultState = "clock";
+        select.blueClock.AddEvent("clock", 10, "TimeOutEvent");
         select.blueReadAnim = Add<Animator>("blueReadAnim", blue);
         select.blueReadAnim.gameObject.AddComponent<NetSelctBlueAnim>();
+        select.blueReadAnim.AddEvent("BLUE_ready_001", 0.5f, "OpenSe");
         select.blueReadDiamonds = Node("blueReadDiamonds", select.blueReadAnim.transform, false);
         select.blueReadyChange = Node("blueReadyChange", blue, false);
         select.blueFirst = Node("blueFirst", blue);
@@ -185,6 +188,8 @@ public static class ScenesPlay
         Transform t = over.transform;
         over.gameOverAnim = Add<Animator>("gameOverAnim", t);
         NetGameOverAnim anim = over.gameOverAnim.gameObject.AddComponent<NetGameOverAnim>();
+        over.gameOverAnim.AddEvent("win_red", 1, "RedWin");
+        over.gameOverAnim.AddEvent("win_blue", 1, "BlueWin");
         Transform a = anim.transform;
         anim.redImage = Add<Image>("redImage", a);
         anim.blueImage = Add<Image>("blueImage", a);

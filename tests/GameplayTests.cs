@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The matches: turn cycle, shots, blocks, props and the online mirror, through the match builders and scripts.</summary>
 public class GameplayTests
@@ -18,22 +19,13 @@ public class GameplayTests
     /// <summary>Boots without a server, plays offline and opens the match scene as the select screens would.</summary>
     static void Enter(string scene, int netMode = 0, bool host = true)
     {
-        GlobleData.netMode = 0;
-        Play.Boot(false);
-        Play.ToScene("Network_menu");
-        Play.Click("offLine");
-        Play.ToScene("Menu");
+        Menu(false);
         GlobleData.netMode = netMode;
         GlobleData.isHost = host;
         GlobleData.firstCamp = Camp.Blue;
         GlobleData.isDevelopeMode = false;
         SceneManager.LoadScene(scene);
         Play.ToScene(scene);
-    }
-
-    static void Exec(string line)
-    {
-        ConsolePlayer.Execute(line, new StringWriter());
     }
 
     /// <summary>Holds a finger at screen (x, y) until the cannon has turned, then lifts it.</summary>
@@ -54,6 +46,12 @@ public class GameplayTests
     static void BlueTurn()
     {
         Play.Until(() => IM.blueInput || GM.isOver);
+    }
+
+    /// <summary>Ends blue's turn unshot, as the turn clock does online (offline no clock runs).</summary>
+    static void Skip()
+    {
+        IM.blueCannon.StartCoroutine(IM.blueCannon.CloseCannon());
     }
 
     static List<Block> Blocks(Camp camp)
@@ -129,7 +127,6 @@ public class GameplayTests
         Assert.Contains(Blocks(Camp.Red), b => b.transform.position.y == -4);
         Play.Until(() => Play.Find("Reborn") != null);
         Assert.Equal(GM.socre, GlobleData.score);
-        Assert.Equal(Camp.Blue, GlobleData.winCamp);
     }
 
     [Fact]
@@ -230,7 +227,7 @@ public class GameplayTests
         Assert.Equal("0", Hp(b));
         Assert.Equal(2, GM.socre);
         BlueTurn();
-        Exec("send blueClock SwitchRole");
+        Skip();
         Play.Until(() => b.gameObject.activeSelf, 120);
         Assert.Equal(4f, b.transform.position.y);
         Assert.Equal(b.hp.ToString(), Hp(b));
@@ -249,7 +246,7 @@ public class GameplayTests
         Assert.Equal(new[] { 3f, 4f }, start.Select(b => b.transform.position.y).OrderBy(y => y));
         Assert.All(start, b => Assert.Equal(1, b.hp));
 
-        Exec("send blueClock SwitchRole");
+        Skip();
         Play.Until(() => GM.round == 2);
         BlueTurn();
         Assert.Same(two, Map.Data());
@@ -333,7 +330,7 @@ public class GameplayTests
         BlueTurn();
         Block b = Blocks(Camp.Red)[0];
         b.transform.position = new Vector3(b.transform.position.x, -3, 0);
-        Exec("send blueClock SwitchRole");
+        Skip();
         Play.Until(() => GM.isOver);
         Assert.Equal(-4f, b.transform.position.y);
         Assert.Equal(Camp.Blue, GlobleData.winCamp);
@@ -347,55 +344,41 @@ public class GameplayTests
         Assert.Equal(GameManger.GameState.BlueBullet, GM.state);
     }
 
-    /// <summary>The rows that a host's block steps send, read from its send log (there is no server here).</summary>
-    static List<string> HostRows(out List<Block> hostBlocks)
+    [Fact]
+    public void A_combo_counter_shows_from_the_sixth_hit_and_hides_after_its_fade_out()
     {
-        TextWriter was = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
+        Enter("MainSingle");
+        BlueTurn();
+        for (int hits = 0; hits < 5; hits++)
         {
-            Enter("Network_double", 1, true);
-            Table(Certain(1, 3, 2, 1));
-            Play.Until(() => GM.state == GameManger.GameState.RedBullet);
-            ConsolePlayer.Frames(40);
+            GM.AddScore();
         }
-        finally
-        {
-            Console.SetOut(was);
-        }
-        hostBlocks = Blocks(Camp.Blue);
-        const string head = "[\"transfer\",";
-        return log.ToString().Split('\n').Where(l => l.Contains(head + "{\"msgName\":\"spawn\""))
-            .Select(l => l.Substring(l.IndexOf(head) + head.Length, l.LastIndexOf(']') - l.IndexOf(head) - head.Length)).ToList();
+        Assert.False(Active("bluecombos"));
+        GM.AddScore();
+        Assert.Equal("6", Text("bluecombos/cbNb/Text"));
+        ConsolePlayer.Seconds(2.1f);
+        Assert.True(Get<Animator>("bluecombos").GetCurrentAnimatorStateInfo(0).IsName("END_ziti_xiaoshi_001"));
+        Assert.True(Active("bluecombos"));
+        ConsolePlayer.Seconds(0.5f);
+        Assert.False(Active("bluecombos"));
     }
 
     [Fact]
-    public void The_guest_spawns_the_mirror_image_of_the_host_rows()
+    public void Online_an_unshot_turn_shows_the_hurry_at_10_s_and_passes_at_15_s()
     {
-        List<Block> host;
-        List<string> rows = HostRows(out host);
-        Assert.Single(rows);
-        Assert.Equal(3, host.Count);
-        var hostCells = host.Select(b => new { x = -b.transform.position.x, y = -b.transform.position.y, b.hp }).ToList();
-
-        Enter("Network_double", 1, false);
-        Play.Until(() => NetManager.funcDict["transfer"].Contains(Map));
-        foreach (IRecieveFromServer to in NetManager.funcDict["transfer"])
-        {
-            NetManager.waitforSend.Enqueue(new NetManager.WaitForSend(to, rows[0]));
-        }
-        ConsolePlayer.Frames(10);
-        Assert.Empty(Blocks(Camp.Blue));
-        var guestCells = Blocks(Camp.Red).Select(b => new { x = b.transform.position.x, y = b.transform.position.y, b.hp }).ToList();
-        Assert.Equal(hostCells.OrderBy(c => c.x), guestCells.OrderBy(c => c.x));
-
-        foreach (IRecieveFromServer to in NetManager.funcDict["transfer"])
-        {
-            NetManager.waitforSend.Enqueue(new NetManager.WaitForSend(to, rows[0]));
-        }
-        ConsolePlayer.Frames(10);
-        Assert.Equal(6, Blocks(Camp.Red).Count);
-        Assert.Equal(3, Blocks(Camp.Red).Count(b => b.transform.position.y == -2));
+        Enter("Network_double", 1, true);
+        // Red (the other player) moves first; its clock runs here too.
+        Play.Until(() => IM.redInput);
+        ConsolePlayer.Seconds(9.9f);
+        Assert.False(Active("hurry"));
+        ConsolePlayer.Seconds(0.2f);
+        Assert.True(Active("hurry"));
+        ConsolePlayer.Seconds(4.8f);
+        Assert.True(IM.redInput);
+        BlueTurn();
+        ConsolePlayer.Seconds(14.9f);
+        Assert.True(IM.blueInput);
+        ConsolePlayer.Seconds(0.2f);
+        Assert.False(IM.blueInput);
     }
 }

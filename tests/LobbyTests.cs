@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>
 /// The select and game-over screens, and the online match, select and game over against the server
@@ -15,41 +16,12 @@ public class LobbyTests
 {
     static GameManger GM { get { return GameManger.instance; } }
 
-    static T Get<T>(string path) where T : Component
-    {
-        GameObject go = Play.Find(path);
-        Assert.True(go != null, path + " not found");
-        return go.GetComponent<T>();
-    }
-
-    static string Text(string path) { return Get<Text>(path).text; }
-
-    static bool Active(string path) { return Play.Find(path) != null; }
-
-    static void Exec(string line) { ConsolePlayer.Execute(line, new StringWriter()); }
-
     /// <summary>The body of the peer's next packet of that name (the game sent it during the last frames).</summary>
     static JsonData Take(Peer peer, string name)
     {
         string body = peer.WaitFor(name);
         Assert.True(body != null, "the peer got no " + name);
         return JsonMapper.ToObject(body);
-    }
-
-    static void Menu(bool online)
-    {
-        GlobleData.netMode = 0;
-        Play.Boot(online);
-        Play.ToScene("Network_menu");
-        if (online)
-        {
-            Play.Live(() => !Active("conneting"));
-        }
-        else
-        {
-            Play.Click("offLine");
-        }
-        Play.ToScene("Menu");
     }
 
     static int MyId { get { return int.Parse(PlayerData.roleId); } }
@@ -73,9 +45,11 @@ public class LobbyTests
         Play.ToScene("Network_connect");
     }
 
-    static Peer ToSelect(int button, int stake)
+    /// <summary>The peer queues, then this game: the server makes this game the first mover (the host) or not.</summary>
+    static Peer ToSelect(int button, int stake, bool host)
     {
         Menu(true);
+        Play.FirstQueued = !host;
         Peer peer = Queued(stake);
         MatchAt(button);
         Play.Live(() => Active("matchSuccess"));
@@ -311,11 +285,12 @@ public class LobbyTests
         }
     }
 
-    [Fact]
-    public void Online_select_shows_the_other_sides_moves_and_ready_then_the_first_mover_enters_the_match()
+    [Theory, InlineData(true), InlineData(false)]
+    public void Online_select_shows_the_other_sides_moves_its_clock_readies_this_side_and_the_first_mover_enters_the_match(bool host)
     {
-        using (Peer peer = ToSelect(2, 5000))
+        using (Peer peer = ToSelect(2, 5000, host))
         {
+            Assert.Equal(host, GlobleData.isHost);
             Assert.Equal(GlobleData.onlineGame.redData.user_nickyname, Text("redName"));
             Assert.Equal("10000", Text("blueGold"));
             Assert.Equal("-5000", Text("blueReduceGold"));
@@ -340,23 +315,20 @@ public class LobbyTests
             Play.Live(() => Active("redReadyChange"));
             Assert.False(Get<Animator>("redClock").enabled);
 
-            // The ready animation's event takes the stake off the shown gold.
-            Exec("send blueReadAnim OpenSe");
-            Play.Until(() => !Active("blueReduceGold"));
-            Assert.Equal("5000", Text("blueGold"));
-
-            // The select clock running out readies this side.
-            Exec("send blueClock TimeOutEvent");
-            Assert.True(Active("blueReadyChange"));
+            // Nobody clicks Ready: the select clock readies this side at 10 s, and the ready clip takes the stake off the shown gold.
+            Assert.False(Active("blueReadyChange"));
+            Play.Until(() => Active("blueReadyChange"), 600);
             Assert.True(Active("blueReadDiamonds"));
             Assert.False(Get<Animator>("blueClock").enabled);
             Assert.Equal("ready", (string)Take(peer, "select_transfer")["action"]);
+            Play.Until(() => !Active("blueReduceGold"), 120);
+            Assert.Equal("5000", Text("blueGold"));
 
             Play.Until(() => Get<Animator>("pointer").enabled);
             Assert.True(Active("pointer/arra"));
             Assert.Equal(Character.Sister, GlobleData.blueCharacter);
             Assert.Equal(Character.Yandere, GlobleData.redCharacter);
-            if (GlobleData.isHost)
+            if (host)
             {
                 // The first mover hosts: it waits for the guest to enter play.
                 ConsolePlayer.Frames(120);
@@ -403,14 +375,14 @@ public class LobbyTests
         throw new Xunit.Sdk.XunitException("the peer got no " + msgName + " transfer");
     }
 
-    [Fact]
-    public void Online_match_carries_rows_and_shots_to_the_other_player_mirrored()
+    [Theory, InlineData(true), InlineData(false)]
+    public void Online_match_carries_rows_and_shots_to_the_other_player_mirrored(bool host)
     {
-        using (Peer peer = ToSelect(0, 500))
+        using (Peer peer = ToSelect(0, 500, host))
         {
             ToMatch(peer);
             MapManager map = GM.GetComponent<MapManager>();
-            if (GlobleData.isHost)
+            if (host)
             {
                 // The host's rows go to the other player as they stand on its board.
                 Play.Live(() => map.Items(Camp.Blue).Count > 0);
@@ -443,25 +415,23 @@ public class LobbyTests
     [Fact]
     public void Online_select_counts_down_to_the_menu_unless_both_sides_are_ready()
     {
-        using (Peer peer = ToSelect(0, 500))
+        using (Peer peer = ToSelect(0, 500, true))
         {
-            peer.Send("select_transfer", "{\"action\":\"ready\"}");
-            Play.Live(() => Active("redReadyChange"));
-            ConsolePlayer.Frames(60 * 8);
+            Play.Until(() => Active("blueReadyChange"), 600);
             Assert.Equal("NETwork_Select", Play.Scene);
-            Play.ToScene("Menu", 60 * 5);
-            Assert.True(NetSelect.isLeave);
+            Play.ToScene("Menu", 60 * 3);
+            Assert.False(NetSelect.isLeave);
         }
     }
 
-    [Fact]
-    public void Online_game_over_reports_settles_the_stake_and_goes_home_or_once_more()
+    [Theory, InlineData(true), InlineData(false)]
+    public void Online_game_over_reports_settles_the_stake_shows_the_winner_and_goes_home_or_once_more(bool host)
     {
-        using (Peer peer = ToSelect(1, 1000))
+        using (Peer peer = ToSelect(1, 1000, host))
         {
             ToMatch(peer);
             ConsolePlayer.Frames(60);
-            if (GlobleData.isHost)
+            if (host)
             {
                 GM.Win(Camp.Red, Vector2.zero);
             }
@@ -474,7 +444,7 @@ public class LobbyTests
             }
             Play.ToScene("Network_GameOver");
 
-            Assert.True(Get<Animator>("gameOverAnim").GetCurrentAnimatorStateInfo(0).IsName("win_red"));
+            Assert.True(Get<Animator>("gameOverAnim").GetCurrentAnimatorStateInfo(0).IsName("win_blue"));
             Assert.Equal("1000", Text("reduceRedGold"));
             Assert.Equal("+2000", Text("blueRdGold"));
             Assert.Equal(GlobleData.onlineGame.redData.user_nickyname, Text("NetGameOver/redName"));
@@ -483,10 +453,15 @@ public class LobbyTests
 
             // Red's base was reached: report_req names this player the winner and red the loser, the server settles the stake.
             Play.Live(() => GlobleData.userData.user_gold == 11000);
-            Exec("send gameOverAnim RedWin");
-            Assert.Same(GlobleData.face_0_success, Get<Image>("redImage").sprite);
-            Play.Until(() => !Active("blueRdGold"));
+            // The winner's clip at 1 s: this player's success face, the loser's dangerous face, the gold counted up.
+            Play.Until(() => !Active("blueRdGold"), 180);
             Assert.Equal("12000", Text("NetGameOver/blueGold"));
+            Sprite none = null, success = null, dangerous = null;
+            string name = "";
+            GlobleData.GetCharacter(Camp.Blue, ref name, ref none, ref none, ref none, ref success);
+            GlobleData.GetCharacter(Camp.Red, ref name, ref none, ref none, ref dangerous, ref none);
+            Assert.Same(success, Get<Image>("blueImage").sprite);
+            Assert.Same(dangerous, Get<Image>("redImage").sprite);
 
             Play.Click("btnOnceMore");
             Play.ToScene("Network_connect");

@@ -57,8 +57,6 @@ public class Peer : IDisposable
         }
     }
 
-    public string Receive(string name, int timeoutMs = 5000) { return WaitFor(name, timeoutMs); }
-
     /// <summary>Logs in as a guest of that openid; returns the login_rsp body and keeps RoleId.</summary>
     public JsonData Login(string openid)
     {

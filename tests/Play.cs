@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -28,6 +29,10 @@ public static class Play
             server = new GameServer.GameServerHost(HttpPort, TcpPort, FreePort(), Path.Combine(ConsolePlayer.DataFolder, "server"));
             server.Start();
         }
+        if (server != null)
+        {
+            server.FirstQueued = null;
+        }
         int port = withServer ? HttpPort : FreePort();
         string to = "127.0.0.1:" + port;
         ConsolePlayer.HostMap = new System.Collections.Generic.Dictionary<string, string>
@@ -35,6 +40,27 @@ public static class Play
             { "hosts.example", to }, { "cdn.example", to }, { "192.168.1.160:3344", to }
         };
         GameStart.Boot();
+    }
+
+    /// <summary>Who moves first in the rooms the server matches from now on (true: the player who queued first).</summary>
+    public static bool FirstQueued { set { server.FirstQueued = value; } }
+
+    /// <summary>Boots and takes the login screen to the menu: online once App's login is answered, offline by its button with this user data.</summary>
+    public static void Menu(bool online, UserData user = null)
+    {
+        GlobleData.netMode = 0;
+        Boot(online);
+        ToScene("Network_menu");
+        if (online)
+        {
+            Live(() => !Active("conneting"));
+        }
+        else
+        {
+            GlobleData.userData = user ?? new UserData();
+            Click("offLine");
+        }
+        ToScene("Menu");
     }
 
     static int FreePort()
@@ -49,6 +75,19 @@ public static class Play
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
     public static GameObject Find(string path) { return ConsolePlayer.Find(path); }
+
+    public static T Get<T>(string path) where T : Component
+    {
+        GameObject go = Find(path);
+        Assert.True(go != null, path + " not found");
+        return go.GetComponent<T>();
+    }
+
+    public static string Text(string path) { return Get<Text>(path).text; }
+
+    public static bool Active(string path) { return Find(path) != null; }
+
+    public static void Exec(string line) { ConsolePlayer.Execute(line, new StringWriter()); }
 
     public static void Click(string path)
     {

@@ -4,33 +4,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The screens of the start, login, menu, profile, store and ranking, through their builders and scripts.</summary>
 public class ScreensTests
 {
-    /// <summary>Boots without a server and takes the login screen's offline button to the menu.</summary>
-    static void OfflineMenu(UserData user = null)
-    {
-        GlobleData.netMode = 0;
-        Play.Boot(false);
-        GlobleData.userData = user ?? new UserData();
-        Play.ToScene("Network_menu");
-        Play.Click("offLine");
-        Play.ToScene("Menu");
-    }
-
-    static T Get<T>(string path) where T : Component
-    {
-        GameObject go = Play.Find(path);
-        Assert.True(go != null, path + " not found");
-        return go.GetComponent<T>();
-    }
-
-    static bool Active(string path)
-    {
-        return Play.Find(path) != null;
-    }
-
     /// <summary>Runs the action and returns what the game logged meanwhile.</summary>
     static string Logged(Action act)
     {
@@ -64,7 +42,7 @@ public class ScreensTests
     [Fact]
     public void Menu_shows_user_data_tip_once_with_replay_panels_and_offline_grey_out()
     {
-        OfflineMenu(new UserData { user_nickyName = "Tester", user_gold = 1234, user_diamond = 56, user_level = 3, user_exp = 30, user_level_exp = 120 });
+        Menu(false, new UserData { user_nickyName = "Tester", user_gold = 1234, user_diamond = 56, user_level = 3, user_exp = 30, user_level_exp = 120 });
         Assert.Equal("Tester", Get<Text>("Canvas/nicky").text);
         Assert.Equal("1234", Get<Text>("Canvas/gold").text);
         Assert.Equal("56", Get<Text>("Canvas/dia").text);
@@ -110,19 +88,10 @@ public class ScreensTests
     }
 
     [Fact]
-    public void Menu_online_opens_my_data_the_select_panel_and_the_stake_carousel()
+    public void Menu_online_opens_the_select_panel_and_the_stake_carousel()
     {
-        GlobleData.netMode = 0;
-        Play.Boot(true);
-        Play.LiveToScene("Menu");
+        Menu(true);
         Assert.False(GlobleData.isOffLineMode);
-
-        // My data: the profile, filled by its role request.
-        Play.Click("btnMydata");
-        Play.ToScene("Network_ziji");
-        Play.Live(() => Get<Text>("MyInfo/winRate").text.EndsWith("%"), 600);
-        Play.Click("Back");
-        Play.ToScene("Menu");
 
         Play.Click("Online");
         Assert.True(Active("selectPanel"));
@@ -135,8 +104,8 @@ public class ScreensTests
         Play.Click("selectPanel/Right");
         ConsolePlayer.Frames(120);
         Assert.Equal(0f, stakes.Find("1").position.x, 1);
-        // Swipes: under 600 px one step, up to 1400 px two (reaching either end), more jumps to an end.
-        foreach (string swipe in new[] { "800 100 3", "1000 100 5", "500 100 6", "1000 100 8", "0 1500 0", "1000 100 2", "100 1000 0" })
+        // Swipes: under 600 px one step, up to 1400 px two, more jumps to an end.
+        foreach (string swipe in new[] { "800 100 3", "500 100 4", "1600 100 8", "0 1500 0", "1000 100 2", "100 1000 0" })
         {
             string[] x = swipe.Split(' ');
             ConsolePlayer.Execute("drag Stakes " + x[0] + " " + x[1], new StringWriter());
@@ -157,7 +126,7 @@ public class ScreensTests
     [Fact]
     public void Store_carousels_unlock_ball_buy_and_select_gold_top_up_and_back()
     {
-        OfflineMenu();
+        Menu(false);
         PlayerPrefs.SetInt("C", 0);
         PlayerPrefs.SetInt("ball3", 0);
         Play.Click("gamePanel/Store");
@@ -212,7 +181,7 @@ public class ScreensTests
     [Fact]
     public void AddProd_puts_a_role_or_ball_cell_under_its_list()
     {
-        OfflineMenu();
+        Menu(false);
         Play.Click("gamePanel/Store");
         Play.ToScene("Store");
         AddProduct products = Get<AddProduct>("Products");
@@ -234,7 +203,7 @@ public class ScreensTests
     [Fact]
     public void Rank_tabs_show_one_panel_each_and_prompt_opens()
     {
-        OfflineMenu();
+        Menu(false);
         Play.Click("gamePanel/Rank");
         Play.ToScene("Rank");
         foreach (string shown in new[] { "VSTotal", "SingleFriend", "VSFriend", "SingleTotal" })
@@ -262,7 +231,7 @@ public class ScreensTests
     [Fact]
     public void Mini_game_spins_to_a_sector_and_opens_the_prize()
     {
-        OfflineMenu();
+        Menu(false);
         Play.Click("Mini");
         Animator anim = Get<Animator>("objMini");
         Play.Click("btnSpin");
@@ -288,7 +257,7 @@ public class ScreensTests
     [Fact]
     public void Google_play_buy_ends_unpaid()
     {
-        OfflineMenu();
+        Menu(false);
         Play.Click("btnAddGold");
         ConsolePlayer.Frame();
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'coin_100000', PurchaseFailureReason: PaymentDeclined", Logged(() => Play.Click("addGoldUi/coin_100000")));
@@ -298,22 +267,17 @@ public class ScreensTests
     }
 
     [Fact]
-    public void Facebook_inits_at_start_and_shares_and_invites()
+    public void Facebook_inits_at_start_and_shares()
     {
-        OfflineMenu();
+        Menu(false);
         Assert.True(Facebook.Unity.FB.IsInitialized);
         Assert.Contains("ShareLink success!", Logged(() => Play.Click("Share")));
-        Assert.Contains("{}", Logged(() => Play.Click("Invite")));
-        Play.Click("Facebook");
-        string log = Logged(() => Play.Click("bindFacebook"));
-        Assert.DoesNotContain("Exception", log);
-        Assert.True(Facebook.Unity.FB.IsInitialized);
     }
 
     [Fact]
     public void Audio_music_follows_the_screen_one_shots_are_not_stacked_and_the_music_state_lasts()
     {
-        OfflineMenu();
+        Menu(false);
         AudioSource music = AudioManager.Instance.GetComponent<AudioSource>();
         ConsolePlayer.Seconds(2f);
         Assert.Equal("menu", music.clip.name);

@@ -37,6 +37,7 @@ namespace GameServer
         readonly List<Session> sessions = new List<Session>();
         readonly Dictionary<int, Session> waiting = new Dictionary<int, Session>();
         readonly Random random = new Random();
+        internal bool? firstQueued;
         int lastRoomId;
 
         public GameProtocol(string dataDir, string catalogDir) { accounts = new Accounts(dataDir, catalogDir); }
@@ -49,11 +50,6 @@ namespace GameServer
             // No greeting: the Receive that NetManager.SocketConnet blocks on after connecting hands
             // the first reply (login_rsp) on like any other.
             new Thread(() => ReadLoop(s)) { IsBackground = true }.Start();
-        }
-
-        public void CloseAll()
-        {
-            lock (gate) foreach (Session s in sessions.ToList()) Close(s);
         }
 
         #region packets
@@ -293,7 +289,7 @@ namespace GameServer
             }
             waiting.Remove(stake);
             Room r = new Room { id = ++lastRoomId, stake = stake, a = other, b = s, accA = other.account, accB = s.account };
-            r.first = random.Next(2) == 0 ? r.accA.roleId : r.accB.roleId;
+            r.first = (firstQueued ?? random.Next(2) == 0) ? r.accA.roleId : r.accB.roleId;
             other.room = other.lastRoom = s.room = s.lastRoom = r;
             foreach (Session to in new[] { other, s })
             {

@@ -39,6 +39,7 @@ namespace UnityEngine
             {
                 if (enabledField == value) return;
                 enabledField = value;
+                if (this is Animator) ((Animator)this).running = false;
                 if (this is MonoBehaviour) World.Refresh((MonoBehaviour)this);
             }
         }

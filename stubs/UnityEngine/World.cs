@@ -260,10 +260,11 @@ namespace UnityEngine
                 object r = Call(mb, "Start");
                 if (r is IEnumerator && !mb.destroyed) mb.StartCoroutine((IEnumerator)r);
             }
-            Each("FixedUpdate");
+            if (Time.timeScale > 0) Each("FixedUpdate");
             Each("Update");
             Coroutines.RunPhase();
             Coroutines.RunInvokes();
+            Animator.Animate();
             Each("LateUpdate");
             beforeEndOfFrame = false;
             Coroutines.RunEndOfFrame();
