@@ -5,17 +5,11 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 /// <summary>The game's login, Facebook return, role refresh, profile and catalog against the server stand-in.</summary>
 public class ServerTests
 {
-    static string Text(string path)
-    {
-        GameObject go = Play.Find(path);
-        Assert.True(go != null, path + " not found");
-        return go.GetComponent<Text>().text;
-    }
-
     /// <summary>App has started and its login was answered ok: all three of its panels are hidden.</summary>
     static bool LoggedIn()
     {
@@ -64,7 +58,7 @@ public class ServerTests
     }
 
     [Fact]
-    public void A_login_refused_by_the_server_shows_the_failure_panel()
+    public void A_login_refused_by_the_server_shows_the_failure_panel_and_its_retry_logs_in()
     {
         string openid = NewOpenId();
         BootAs(openid, "wrong", "facebook");
@@ -80,6 +74,17 @@ public class ServerTests
         Assert.Null(Play.Find("conneSuccess"));
         ConsolePlayer.Seconds(3);
         Assert.Equal("Network_menu", Play.Scene);
+
+        // reConnet sends the saved openid, token and plat again.
+        PlayerPrefs.SetString("token", "right");
+        Play.Click("connetFail/reConnet");
+        Assert.Null(Play.Find("connetFail"));
+        Play.LiveToScene("Menu", 600);
+        using (Peer same = new Peer())
+        {
+            same.Send("login", "{\"openid\":\"" + openid + "\",\"token\":\"right\",\"plat\":\"facebook\"}");
+            Assert.Equal(JsonMapper.ToObject(same.WaitFor("login_rsp"))["roleId"].ToString(), PlayerData.roleId);
+        }
     }
 
     [Fact]
@@ -115,9 +120,15 @@ public class ServerTests
         string openid = NewOpenId();
         BootAs(openid);
         int roleId;
-        using (Peer same = new Peer())
+        using (Peer same = new Peer(), other = new Peer())
         {
             roleId = (int)same.Login(openid)["roleId"];
+            // A room at 500 won: the account's weekly figure.
+            other.Login(NewOpenId());
+            other.Send("match", "{\"gold\":500}");
+            same.Send("match", "{\"gold\":500}");
+            Assert.NotNull(same.WaitFor("enter_room_rsp"));
+            same.Send("report_req", "{\"winner_Id\":" + roleId + ",\"loser_Id\":" + other.RoleId + "}");
             same.Send("report_endless_req", "{\"maxScore\":4321,\"maxRound\":12}");
             same.Send("report", "{\"winner\":" + roleId + "}");
             same.Send("report", "{\"loser\":" + roleId + "}");
@@ -142,6 +153,8 @@ public class ServerTests
         Assert.Equal("12", Text("MyInfo/maxRound"));
         Assert.Equal("2", Text("MyInfo/totalTimes"));
         Assert.Equal("50%", Text("MyInfo/winRate"));
+        Assert.Equal("Guest" + roleId, Text("MyInfo/nickyName"));
+        Assert.Equal("500", Text("MyInfo/perWeek"));
         Assert.Equal("Guest" + roleId, PlayerData.nickyName);
         Assert.Equal(roleId.ToString(), PlayerData.roleId);
     }
@@ -191,5 +204,55 @@ public class ServerTests
             int count = JsonMapper.ToObject(File.ReadAllText(Path.Combine(catalog, k.file + ".json")))[k.list].Count;
             Assert.Equal(count, Play.Find("StoreManager/" + k.cells).transform.childCount);
         }
+    }
+
+    /// <summary>Collects the bodies of one server message as the game's NetManager hands them out.</summary>
+    class Probe : IRecieveFromServer
+    {
+        public readonly System.Collections.Generic.List<string> bodies = new System.Collections.Generic.List<string>();
+        public void OnRecieve(string body) { bodies.Add(body); }
+    }
+
+    [Fact]
+    public void The_rank_screen_asks_the_server_for_the_ranking_and_the_reply_comes_back()
+    {
+        Menu(true);
+        Play.Click("gamePanel/Rank");
+        Play.ToScene("Rank");
+        Probe probe = new Probe();
+        NetManager.instance.RegisterFromServer(probe, "rank_rsp");
+        Play.Click("Rank/btnEndless");
+        Play.Live(() => probe.bodies.Count > 0, 600);
+        NetManager.instance.UnRegisterFromServer(probe, "rank_rsp");
+        Assert.True(JsonMapper.ToObject(probe.bodies[0]).Keys.Contains("single"));
+        // The game's own receiver of rank_rsp is RequestRank, on the Rank screen.
+        Assert.Contains(Get<RequestRank>("Canvas/Rank"), NetManager.funcDict["rank_rsp"]);
+    }
+
+    [Fact]
+    public void A_saved_catalog_file_of_another_version_is_downloaded_and_saved_again()
+    {
+        Play.Boot();
+        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string local = Application.dataPath + "/assets/StoreData/";
+        Func<string, string> served = f => string.Concat(File.ReadAllLines(Path.Combine(catalog, f + ".json")));
+        Func<string, string> saved = f => File.Exists(local + f + ".txt") ? string.Concat(File.ReadAllLines(local + f + ".txt")) : null;
+        var changed = new[] { new[] { "version", "Version" }, new[] { "avatar_Info", "AvatarInfo" }, new[] { "cannon_Gold_Info", "CannonGoldInfo" } };
+        Play.Live(() => changed.All(c => saved(c[1]) == served(c[0])) && saved("BulletGoldInfo") == served("bullet_Gold_Info"));
+
+        // Each saved file carries its version: these three now differ from the server's, BulletGoldInfo only in content.
+        File.WriteAllText(local + "Version.txt", "{\"version\":\"0\"}");
+        File.WriteAllText(local + "AvatarInfo.txt", "{\"version\":\"0\",\"avatar\":[]}");
+        File.WriteAllText(local + "CannonGoldInfo.txt", "{\"version\":\"0\",\"cannon_Gold\":[]}");
+        File.WriteAllText(local + "BulletGoldInfo.txt", "{\"version\":\"1\",\"bullet_Gold\":[]}");
+        string folder = ConsolePlayer.DataFolder;
+        var hosts = ConsolePlayer.HostMap;
+        ConsolePlayer.Reset();
+        ConsolePlayer.DataFolder = folder;
+        ConsolePlayer.HostMap = hosts;
+        GameStart.Boot();
+        // CannonGoldInfo is the last file WWWCharacter checks.
+        Play.Live(() => changed.All(c => saved(c[1]) == served(c[0])));
+        Assert.Equal("{\"version\":\"1\",\"bullet_Gold\":[]}", saved("BulletGoldInfo"));
     }
 }
