@@ -34,7 +34,6 @@ namespace GameServer
         const int MaxJson = 1019; // the client reads one packet per Receive into 1024 bytes
         readonly object gate = new object();
         readonly Accounts accounts;
-        readonly List<Session> sessions = new List<Session>();
         readonly Dictionary<int, Session> waiting = new Dictionary<int, Session>();
         readonly Random random = new Random();
         internal bool? firstQueued;
@@ -45,7 +44,6 @@ namespace GameServer
         public void Open(Socket socket)
         {
             Session s = new Session { socket = socket };
-            lock (gate) sessions.Add(s);
             new Thread(() => SendLoop(s)) { IsBackground = true }.Start();
             // No greeting: the Receive that NetManager.SocketConnet blocks on after connecting hands
             // the first reply (login_rsp) on like any other.
@@ -106,7 +104,6 @@ namespace GameServer
         {
             if (s.closed) return;
             s.closed = true;
-            sessions.Remove(s);
             Unqueue(s);
             s.room = null;
             s.outbox.CompleteAdding();

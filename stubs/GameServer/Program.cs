@@ -38,7 +38,6 @@ namespace GameServer
         readonly string catalogDir;
         readonly GameProtocol game;
         HttpListener http;
-        TcpListener[] listeners;
 
         public GameServerHost(int httpPort, int tcpPort1, int tcpPort2, string dataDir)
         {
@@ -56,7 +55,7 @@ namespace GameServer
             http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
             http.Start();
             new Thread(ServeHttp) { IsBackground = true }.Start();
-            listeners = new[] { new TcpListener(IPAddress.Loopback, tcpPort1), new TcpListener(IPAddress.Loopback, tcpPort2) };
+            TcpListener[] listeners = new[] { new TcpListener(IPAddress.Loopback, tcpPort1), new TcpListener(IPAddress.Loopback, tcpPort2) };
             foreach (TcpListener l in listeners)
             {
                 l.Start();
