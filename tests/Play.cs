@@ -20,6 +20,8 @@ public static class Play
     public static void Boot(bool withServer = true)
     {
         ConsolePlayer.Reset();
+        // As at launch: not in the online mode that an earlier test may have left.
+        GlobleData.netMode = 0;
         ConsolePlayer.DataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(ConsolePlayer.DataFolder);
         if (withServer && server == null)
@@ -48,7 +50,6 @@ public static class Play
     /// <summary>Boots and takes the login screen to the menu: online once App's login is answered, offline by its button with this user data.</summary>
     public static void Menu(bool online, UserData user = null)
     {
-        GlobleData.netMode = 0;
         Boot(online);
         ToScene("Network_menu");
         if (online)

@@ -23,7 +23,6 @@ public class ScreensTests
     [Fact]
     public void Login_offline_reaches_the_menu_and_a_later_login_screen_keeps_one_NetManager()
     {
-        GlobleData.netMode = 0;
         Play.Boot(false);
         Play.ToScene("Network_menu");
         Assert.True(Active("conneting") || Active("connetFail"));
