@@ -8,8 +8,8 @@ using UnityEngine.UI;
 using LitJson;
 
 /// <summary>
-/// Fetches the shop catalog files in a fixed order, saves each under Assets/assets/StoreData, then
-/// downloads the pictures each catalog lists into Assets/assets/Demo/&lt;type&gt;.
+/// Fetches the shop catalog files in a fixed order, saves each under assets/StoreData in the
+/// persistent data folder, then downloads the pictures each catalog lists into assets/Demo/&lt;type&gt;.
 /// </summary>
 public class WWWCharacter : MonoBehaviour
 {
@@ -141,8 +141,8 @@ public class WWWCharacter : MonoBehaviour
 
     public void DemoReadText()
     {
-        Debug.LogError("内容：" + LoadFile(@"D:/UnityProject/WarGirl/Assets/assets/StoreData/BulletDiamondInfo.txt"));
-        BulletDiamondInfo bulletData = GetBulletDiamondData(LoadFile(@"D:/UnityProject/WarGirl/Assets/assets/StoreData/BulletDiamondInfo.txt"));
+        Debug.LogError("内容：" + LoadFile(GetTextPath(bulletDiamondInfoFileName)));
+        BulletDiamondInfo bulletData = GetBulletDiamondData(LoadFile(GetTextPath(bulletDiamondInfoFileName)));
         Debug.LogError("版本号:"+bulletData.version);
         foreach (BulletDiamond bullet in bulletData.bulletDiamondList)
         {
@@ -186,9 +186,7 @@ public class WWWCharacter : MonoBehaviour
             WWW wwwitem = new WWW(lvnianJson.item[i]);
             yield return wwwitem;
             byte[] bytes = wwwitem.texture.EncodeToPNG();
-            // The index is joined straight onto persistentDataPath with no separator, so these
-            // files land beside that folder and not inside it.
-            File.WriteAllBytes(Application.persistentDataPath + i.ToString() + "ball.png", bytes);
+            File.WriteAllBytes(Application.persistentDataPath + "/" + i.ToString() + "ball.png", bytes);
         }
         for (int i = 0; i < lvnianJson.role.Count; i++)
         {
@@ -197,19 +195,17 @@ public class WWWCharacter : MonoBehaviour
                 WWW wwwpict = new WWW(lvnianJson.role[i].picture[a]);
                 yield return wwwpict;
                 byte[] bytes = wwwpict.texture.EncodeToPNG();
-                File.WriteAllBytes(Application.persistentDataPath + RoleFileName(lvnianJson.role[i].name) + a.ToString() + ".png", bytes);
+                File.WriteAllBytes(Application.persistentDataPath + "/" + RoleFileName(lvnianJson.role[i].name) + a.ToString() + ".png", bytes);
             }
         }
         for (int i = 0; i < lvnianJson.item.Count; i++)
         {
-            byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + i.ToString() + "ball.png");
+            byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + "/" + i.ToString() + "ball.png");
             // Yielding a byte array only waits one frame; it does not wait for any loading.
             yield return bytes;
             Texture2D tex = new Texture2D(200, 200);
             tex.LoadImage(bytes);
-            // The rect is fixed at 200×200, so Sprite.Create fails on any decoded image smaller
-            // than that.
-            Sprite sp = Sprite.Create(tex, new Rect(0, 0, 200, 200), Vector2.one * 0.5f);
+            Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
             ballsList.Add(new BallData(sp, 100));
         }
         for (int i = 0; i < lvnianJson.role.Count; i++)
@@ -217,11 +213,11 @@ public class WWWCharacter : MonoBehaviour
             List<Sprite> faces = new List<Sprite>();
             for (int a = 0; a < lvnianJson.role[i].picture.Count; a++)
             {
-                byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + RoleFileName(lvnianJson.role[i].name) + a.ToString() + ".png");
+                byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + "/" + RoleFileName(lvnianJson.role[i].name) + a.ToString() + ".png");
                 yield return bytes;
                 Texture2D tex = new Texture2D(155, 155);
                 tex.LoadImage(bytes);
-                Sprite sp = Sprite.Create(tex, new Rect(0, 0, 155, 155), Vector2.one * 0.5f);
+                Sprite sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), Vector2.one * 0.5f);
                 faces.Add(sp);
             }
             // Each role needs at least six pictures, since faces[0] to faces[5] are read, and
@@ -254,9 +250,8 @@ public class WWWCharacter : MonoBehaviour
     /// <returns></returns>
     public string GetFileUrl()
     {
-        // Application.dataPath points at the project's Assets folder in the Editor and somewhere
-        // else in a build, so all these paths change between the two.
-        string URL = Application.dataPath + "/assets/";
+        // persistentDataPath, not dataPath: a built player cannot write into its data folder.
+        string URL = Application.persistentDataPath + "/assets/";
         return URL;
     }
 
@@ -445,21 +440,25 @@ public class WWWCharacter : MonoBehaviour
             string filePath = GetFileUrl() + "/" + folderName + "/" + typeName + "/" + kv.Key + ".png";
             //www的参数是图片的url
             WWW www = new WWW(kv.Value);
-            // This loop exits only when a download succeeds; if it fails, the coroutine waits
-            // forever and the pictures after it are never fetched.
+            // A failed download is skipped, so the pictures after it are still fetched.
             yield return www;
             while (true)
             {
-                if (www.isDone && www.error == null)
+                if (www.isDone)
                 {
                     break;
                 }
                 yield return null;
             }
+            if (www.error != null)
+            {
+                continue;
+            }
             //texture的赋值准备
             Texture2D texture2D = www.texture;
             //下载png路径
             byte[] bytes = texture2D.EncodeToPNG();
+            Destroy(texture2D);
             // Downloads are encoded again as PNG, so the saved file always ends in .png whatever
             // format the server sent.
             File.WriteAllBytes(filePath, bytes);
@@ -611,8 +610,9 @@ public class WWWCharacter : MonoBehaviour
     /// <param name="isb">是否需要更新</param>
     public void IsUpdate<T>(T sv, T lo,ref bool isb) where T : Version
     {
-        // If either side failed to parse it is null, and reading version throws here.
-        if (sv.version == lo.version)
+        // A local file that failed to parse (null) is rewritten; a server side that failed to
+        // parse still throws here.
+        if (lo != null && sv.version == lo.version)
         {
             isb = false;
         }
@@ -627,17 +627,21 @@ public class WWWCharacter : MonoBehaviour
     /// <returns></returns>
     private IEnumerator UpdataData(string name,string url)
     {
-        // The same wait-forever rule applies here: if one catalog download fails, Correcting stops
-        // at that entry.
+        // If one catalog download fails, its local file stays as it is and Correcting goes on to
+        // the next entry.
         WWW wwwjson = new WWW(url);
         yield return wwwjson;
         while (true)
         {
-            if (wwwjson.isDone && wwwjson.error == null)
+            if (wwwjson.isDone)
             {
                 break;
             }
             yield return null;
+        }
+        if (wwwjson.error != null)
+        {
+            yield break;
         }
         // The full response is passed on, and CreadFile decides whether the local copy gets
         // replaced.
@@ -652,13 +656,16 @@ public class WWWCharacter : MonoBehaviour
         // loop alone does the waiting.
         while (true)
         {
-            if (wwwjson.isDone && wwwjson.error == null)
+            if (wwwjson.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, wwwjson.text));
+        if (wwwjson.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, wwwjson.text));
+        }
         Debug.Log("versionUrl***********" + wwwjson.text);
 
         //头像信息
@@ -666,13 +673,16 @@ public class WWWCharacter : MonoBehaviour
         yield return wwwjsons;
         while (true)
         {
-            if (wwwjsons.isDone && wwwjsons.error == null)
+            if (wwwjsons.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+        if (wwwjsons.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+        }
         Debug.Log("avatarInfoUrl***********" + wwwjsons.text);
 
         //钻石子弹
@@ -680,13 +690,16 @@ public class WWWCharacter : MonoBehaviour
         yield return wwwjsonss;
         while (true)
         {
-            if (wwwjsonss.isDone && wwwjsonss.error == null)
+            if (wwwjsonss.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+        if (wwwjsonss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+        }
         Debug.Log("bulletDiamondInfoUrl***********" + wwwjsonss.text);
 
         //银球子弹
@@ -694,13 +707,16 @@ public class WWWCharacter : MonoBehaviour
         yield return wwwjsonsss;
         while (true)
         {
-            if (wwwjsonsss.isDone && wwwjsonsss.error == null)
+            if (wwwjsonsss.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+        if (wwwjsonsss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+        }
         Debug.Log("bulletGoldInfoUrl***********" + wwwjsonsss.text);
 
         //钻石炮台
@@ -708,13 +724,16 @@ public class WWWCharacter : MonoBehaviour
         yield return wwwjsonssss;
         while (true)
         {
-            if (wwwjsonssss.isDone && wwwjsonssss.error == null)
+            if (wwwjsonssss.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+        if (wwwjsonssss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+        }
         Debug.Log("cannonDiamondInfoUrl***********" + wwwjsonssss.text);
 
         //银球炮台
@@ -722,13 +741,16 @@ public class WWWCharacter : MonoBehaviour
         yield return wwwjsonsssss;
         while (true)
         {
-            if (wwwjsonsssss.isDone && wwwjsonsssss.error == null)
+            if (wwwjsonsssss.isDone)
             {
                 break;
             }
             yield return null;
         }
-        yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
+        if (wwwjsonsssss.error == null)
+        {
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
+        }
         Debug.Log("cannonGoldInfoUrl***********" + wwwjsonsssss.text);
         yield return null;
     }

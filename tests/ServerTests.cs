@@ -164,7 +164,7 @@ public class ServerTests
     {
         Play.Boot();
         string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
-        string local = Application.dataPath + "/assets/";
+        string local = Application.persistentDataPath + "/assets/";
         var kinds = new[]
         {
             new { file = "version", saved = "Version", list = (string)null, id = (string)null, cells = (string)null },
@@ -234,10 +234,10 @@ public class ServerTests
     {
         Play.Boot();
         string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
-        string local = Application.dataPath + "/assets/StoreData/";
+        string local = Application.persistentDataPath + "/assets/StoreData/";
         Func<string, string> served = f => string.Concat(File.ReadAllLines(Path.Combine(catalog, f + ".json")));
         Func<string, string> saved = f => File.Exists(local + f + ".txt") ? string.Concat(File.ReadAllLines(local + f + ".txt")) : null;
-        var changed = new[] { new[] { "version", "Version" }, new[] { "avatar_Info", "AvatarInfo" }, new[] { "cannon_Gold_Info", "CannonGoldInfo" } };
+        var changed = new[] { new[] { "version", "Version" }, new[] { "avatar_Info", "AvatarInfo" }, new[] { "cannon_Diamond_Info", "CannonDiamondInfo" }, new[] { "cannon_Gold_Info", "CannonGoldInfo" } };
         Play.Live(() => changed.All(c => saved(c[1]) == served(c[0])) && saved("BulletGoldInfo") == served("bullet_Gold_Info"));
 
         // Each saved file carries its version: these three now differ from the server's, BulletGoldInfo only in content.
@@ -245,6 +245,8 @@ public class ServerTests
         File.WriteAllText(local + "AvatarInfo.txt", "{\"version\":\"0\",\"avatar\":[]}");
         File.WriteAllText(local + "CannonGoldInfo.txt", "{\"version\":\"0\",\"cannon_Gold\":[]}");
         File.WriteAllText(local + "BulletGoldInfo.txt", "{\"version\":\"1\",\"bullet_Gold\":[]}");
+        // An empty saved file does not parse and is saved again.
+        File.WriteAllText(local + "CannonDiamondInfo.txt", "");
         string folder = ConsolePlayer.DataFolder;
         var hosts = ConsolePlayer.HostMap;
         ConsolePlayer.Reset();
@@ -254,5 +256,26 @@ public class ServerTests
         // CannonGoldInfo is the last file WWWCharacter checks.
         Play.Live(() => changed.All(c => saved(c[1]) == served(c[0])));
         Assert.Equal("{\"version\":\"1\",\"bullet_Gold\":[]}", saved("BulletGoldInfo"));
+    }
+
+    [Fact]
+    public void A_failed_catalog_or_picture_download_is_skipped_and_the_rest_still_come()
+    {
+        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string[] hidden = { Path.Combine(catalog, "avatar_Info.json"), Path.Combine(catalog, "GamePicture/bullet_Diamond/1.png") };
+        foreach (string f in hidden) File.Move(f, f + ".hidden");
+        try
+        {
+            Play.Boot();
+            string local = Application.persistentDataPath + "/assets/";
+            Play.Live(() => File.Exists(local + "StoreData/CannonGoldInfo.txt") && File.Exists(local + "Demo/CannonGoldInfo/1.png"));
+            Play.Live(() => File.Exists(local + "Demo/BulletDiamondInfo/2.png"), 600);
+            Assert.False(File.Exists(local + "StoreData/AvatarInfo.txt"));
+            Assert.False(File.Exists(local + "Demo/BulletDiamondInfo/1.png"));
+        }
+        finally
+        {
+            foreach (string f in hidden) File.Move(f + ".hidden", f);
+        }
     }
 }
