@@ -160,6 +160,7 @@ public class AudioManager : MonoBehaviour
             nowAudio = clip;
             this.aud.Stop();
             this.aud.clip = clip;
+            this.aud.volume = value;
             this.aud.Play();
         }
     }

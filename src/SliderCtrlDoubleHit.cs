@@ -96,14 +96,16 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
     /// </summary>
     public void HideBtn()
     {
-        // At either end only that side's button hides; with one item, only the left hides.
+        // At either end that side's button hides and the other shows; with one item, only the left hides.
         if (targetNumber == 0)
         {
             btnLeftObj.SetActive(false);
+            btnRightObj.SetActive(true);
         }
         else if (targetNumber == objList.Count - 1)
         {
             btnRightObj.SetActive(false);
+            btnLeftObj.SetActive(true);
         }
         else
         {

@@ -59,10 +59,12 @@ public class SliderListMx : MonoBehaviour
         if (number == 0)
         {
             btnLeftObj.SetActive(false);
+            btnRightObj.SetActive(true);
         }
         else if (number == objList.Count-1)
         {
             btnRightObj.SetActive(false);
+            btnLeftObj.SetActive(true);
         }
         else
         {
@@ -158,7 +160,7 @@ public class SliderListMx : MonoBehaviour
                 for (int i = 0; i < objList.Count; i++)
                 {
                     GameObject obj = objList[i];
-                    obj.transform.position = objList[i].transform.position;
+                    obj.transform.position = targetPosList[i];
                 
                     if (i == number)
                     {

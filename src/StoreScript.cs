@@ -214,8 +214,8 @@ public class StoreScript : MonoBehaviour {
 
     void OnBLeft()
     {
-        // The bullet list moves 1 unit per step.
-        if (posBallIndex > 3)
+        // The bullet list moves 1 unit per step; stepping left from 0 wraps to index 5 at x = -5.
+        if (posBallIndex > 0)
         {
             try
             {
@@ -239,7 +239,7 @@ public class StoreScript : MonoBehaviour {
 
             }
             bulletList.position = new Vector3(-5, bulletList.position.y, 0);
-            posBallIndex = 8;
+            posBallIndex = 5;
         }
     }
 

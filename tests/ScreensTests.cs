@@ -110,6 +110,9 @@ public class ScreensTests
             ConsolePlayer.Execute("drag Stakes " + x[0] + " " + x[1], new StringWriter());
             ConsolePlayer.Frames(120);
             Assert.Equal(0f, stakes.Find(x[2]).position.x, 1);
+            // At an end only that side's button hides, also after a jump from the other end.
+            Assert.Equal(x[2] != "0", Active("selectPanel/Left"));
+            Assert.Equal(x[2] != "8", Active("selectPanel/Right"));
         }
 
         // A stake above the player's gold opens the add-gold panel; one below it goes to matching.
@@ -149,9 +152,15 @@ public class ScreensTests
         Transform balls = Play.Find("BulletList").transform;
         Play.Click("jiantou (2)");
         Assert.Equal(-1f, balls.position.x, 3);
+        // The ball arrows step between x 0 and -5 and wrap at either end.
+        Play.Click("jiantou (3)");
+        Assert.Equal(0f, balls.position.x, 3);
         Play.Click("jiantou (3)");
         Assert.Equal(-5f, balls.position.x, 3);
         Assert.Equal(-2f, balls.position.y, 3);
+        Play.Click("jiantou (3)");
+        Play.Click("jiantou (2)");
+        Assert.Equal(-5f, balls.position.x, 3);
 
         // Ball 3 is not owned and costs 100: too little gold, then a top-up, then a buy that selects it.
         Image qiu = Get<Image>("BulletList/ball3/qiu");
