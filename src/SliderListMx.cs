@@ -183,6 +183,21 @@ public class SliderListMx : MonoBehaviour
         yield return null;
     }
 
+    private void OnDisable()
+    {
+        // Closing the panel stops a running slide: its items land on their slots at once, so the
+        // buttons work again when the panel reopens.
+        if (moveEnd)
+        {
+            for (int i = 0; i < objList.Count; i++)
+            {
+                objList[i].transform.localPosition = new Vector3(initPos.x + (i - number) * objInterval, initPos.y, initPos.z);
+                objList[i].transform.localScale = i == number ? changeSize : initSize;
+            }
+            moveEnd = false;
+        }
+    }
+
     void ChangeBig()
     {
 

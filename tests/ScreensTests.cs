@@ -323,4 +323,26 @@ public class ScreensTests
         ConsolePlayer.Frames(2);
         Assert.False(AudioManager.Instance.GetComponent<AudioSource>().enabled);
     }
+
+    [Fact]
+    public void Store_explain_pages_turn_again_after_the_panel_closed_mid_slide()
+    {
+        Menu(true);
+        // The store screen's panels start once the catalog's pictures are saved.
+        Play.Live(() => Array.TrueForAll(new[] { "AvatarInfo", "BulletDiamondInfo", "BulletGoldInfo", "CannonDiamondInfo", "CannonGoldInfo" },
+            k => Directory.Exists(WWWCharacter.instance.GetImagePath(k))));
+        Play.Click("gamePanel/Store");
+        Play.ToScene("Store");
+        Play.Click("btnExplain");
+        Play.Click("objExplain/Right");
+        ConsolePlayer.Frames(5);
+        Play.Click("objExplain/Close");
+        Play.Click("btnExplain");
+        Assert.Equal(0f, Play.Find("Pages/page1").transform.localPosition.x, 3);
+        Play.Click("objExplain/Right");
+        ConsolePlayer.Seconds(3f);
+        Assert.Equal(0f, Play.Find("Pages/page2").transform.localPosition.x, 1);
+        Assert.False(Active("objExplain/Right"));
+        Assert.True(Active("objExplain/Left"));
+    }
 }
