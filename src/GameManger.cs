@@ -84,8 +84,7 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
 
     void Start()
     {
-        // Registered for the whole scene lifetime. OnDestroy removes the registration only in
-        // network mode.
+        // Registered for the whole scene lifetime; OnDestroy removes the registration.
         NetManager.instance.RegisterFromServer(this, "transfer");
         // Only an online guest announces that it has entered play. The host starts the first turn
         // itself at the end of InitSetting.
@@ -240,16 +239,16 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
 
     void OnDestroy()
     {
-        // In network mode, leaving the scene tells the server the player quit the room and stops
-        // receiving transfers.
+        // In network mode, leaving the scene tells the server the player quit the room. In every
+        // mode it stops receiving transfers.
         if (GlobleData.netMode == NetGameMode.Net)
         {
             GameExit gameExit = new GameExit();
             gameExit.roleId = GlobleData.userData.user_roleId;
             NetManager.instance.SocketSend("quit_room_req", JsonMapper.ToJson(gameExit));
-            NetManager.instance.DeleteFromServer(this, "transfer");
             
         }
+        NetManager.instance.DeleteFromServer(this, "transfer");
     }
     IEnumerator DelayBackToMenu()
     {
@@ -414,7 +413,8 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
     private float overTestingTime = 5;//收到获胜的5秒后再弹一次获胜
     /// <summary>
     /// Guest-only fallback for the victory screen. Once isOver is true in network play, it counts 5
-    /// s of frame time and then plays FadeWin once with the camp and position saved by Win.
+    /// s of frame time and then plays FadeWin once with the camp and position saved by Win, unless
+    /// the host's win notice has started FadeWin first.
     /// </summary>
     public void OverTesting()
     {
@@ -487,8 +487,9 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
 
     }
     /// <summary>
-    /// Entry point when a side wins. A network guest only records the camp and position. The
-    /// victory sequence runs only offline or on the host.
+    /// Entry point when a side wins. A network guest only records the camp and position and marks
+    /// the match over, for the fallback in OverTesting. The victory sequence runs only offline or on
+    /// the host.
     /// </summary>
     public void Win(Camp winCamp,Vector2 pos)
     {
@@ -498,6 +499,7 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
             {
                 guestCamp = winCamp;
                 guestPos = pos;
+                isOver = true;
             }
         }
 
@@ -549,6 +551,7 @@ public class GameManger : MonoBehaviour,IRecieveFromServer {
     /// <param name="pos"></param>
     private void WinFromServer(Camp winCamp, Vector2 pos)
     {
+        overTesting = true;
         StartCoroutine(FadeWin(winCamp, pos));
     }
     /// <summary>

@@ -32,7 +32,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
     public bool isPause;
     NetInputSender nis;
     /// <summary>
-    /// Last aimed direction. Shared by both sides, and reset to up after each shot so a stale aim
+    /// Last aimed direction. Shared by both sides, and reset to zero after each shot so a stale aim
     /// cannot refire.
     /// </summary>
     private Vector2 finalDir = Vector2.zero;
@@ -69,6 +69,14 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
         if (isOnline)
         {
             NetManager.instance.RegisterFromServer(this, "transfer");
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (isOnline)
+        {
+            NetManager.instance.DeleteFromServer(this, "transfer");
         }
     }
 
@@ -180,14 +188,14 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
     }
     public void ExitInputRed()
     {
-        // The aim is checked again, because finalDir may still be the reset value, up, which red
+        // The aim is checked again, because finalDir may still be the reset value, zero, which red
         // must not fire.
         if (finalDir.y < 0f && finalDir.y / Mathf.Abs(finalDir.x) < -0.15)
         {
             Vector2 vec = finalDir.normalized;
             redCannon.ThrowBalls(vec, power);
             redInput = false;
-            finalDir = Vector2.up;
+            finalDir = Vector2.zero;
             redLine.SetActive(false);
         }
         else
@@ -207,7 +215,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             GameManger.instance.roundOver = false;
             redCannon.ThrowBalls(dir, power);
             redInput = false;
-            finalDir = Vector2.up;
+            finalDir = Vector2.zero;
             redLine.SetActive(false);
             this.RedInput(false);
         }catch
@@ -244,14 +252,14 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
     }
     public void ExitInputBlue()
     {
-        if (GlobleData.netMode == 1)
-        {
-            GameManger.instance.blueClock.enabled = false;
-        }
-        // A release without a valid aim (finalDir reset to up passes; sideways does not) only
-        // hides the line and keeps blue's turn.
+        // A release without a valid aim (finalDir reset to zero, or sideways) only hides the line
+        // and keeps blue's turn and its clock.
         if (finalDir.y > 0 && finalDir.y / Mathf.Abs(finalDir.x) > 0.15)
         {
+            if (GlobleData.netMode == 1)
+            {
+                GameManger.instance.blueClock.enabled = false;
+            }
 
             GameManger.instance.roundOver = false;
             Vector2 vec = finalDir.normalized;
@@ -277,7 +285,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             }
 
             blueInput = false;
-            finalDir = Vector2.up;
+            finalDir = Vector2.zero;
             blueLine.SetActive(false);
             BlueInput(false);
         }

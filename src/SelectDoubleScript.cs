@@ -237,11 +237,12 @@ public class SelectDoubleScript : MonoBehaviour {
     }
     public void BlueReady()
     {
+        // A second press of the same Ready does nothing, so PlayerIsReady starts only once.
+        if (blueIsReady) return;
         blueReady.gameObject.GetComponent<RotateSelf>().StopRo();
 
         // The flag is set before the check so the second player to press Ready starts
-        // PlayerIsReady. Pressing the same Ready again after both are set would start it a second
-        // time.
+        // PlayerIsReady.
         blueIsReady = true;
         blueBlack.enabled = true;
 
@@ -257,6 +258,7 @@ public class SelectDoubleScript : MonoBehaviour {
     }
     public void RedReady()
     {
+        if (redIsReady) return;
         redReady.gameObject.GetComponent<RotateSelf>().StopRo();
 
         redIsReady = true;
@@ -300,13 +302,14 @@ public class SelectDoubleScript : MonoBehaviour {
         ap.allowSceneActivation = true;
     }
     /// <summary>
-    /// Blue's left arrow moves back one character, and moving from 0 wraps to the last one. The
-    /// strip moves right by distance per step, so character n sits at x = -distance * n; for
-    /// example with distance 300 and 4 characters, the wrap puts it at -900 for character 3.
+    /// Blue's left arrow moves back one selectable character (the locked ones are hidden), and
+    /// moving from the first wraps to the last one. The strip moves right by distance per step, so
+    /// selectable character n sits at x = -distance * n; for example with distance 300 and 4
+    /// characters, the wrap puts it at -900 for the fourth.
     /// </summary>
     public void BlueLeft()
     {
-        if (GlobleData.blueCharacter > 0)
+        if (playerCharacters.IndexOf(GlobleData.blueCharacter) > 0)
         {
             try
             {
@@ -317,7 +320,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             blueFaceSlider.transform.position -= Vector3.left * distance;
-            GlobleData.blueCharacter--;
+            GlobleData.blueCharacter = playerCharacters[playerCharacters.IndexOf(GlobleData.blueCharacter) - 1];
         }
         else
         {
@@ -330,9 +333,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             blueFaceSlider.position = new Vector3(-distance * (characterNumber - 1), blueFaceSlider.position.y, 0);
-            // The cast applies before the subtraction, so this gives (Character)(characterNumber -
-            // 1), the last selectable entry.
-            GlobleData.blueCharacter = (Character)characterNumber-1;
+            GlobleData.blueCharacter = playerCharacters[characterNumber - 1];
         }
     }
     /// <summary>
@@ -341,7 +342,7 @@ public class SelectDoubleScript : MonoBehaviour {
     /// </summary>
     public void BlueRight()
     {
-        if ((int)GlobleData.blueCharacter < characterNumber - 1)
+        if (playerCharacters.IndexOf(GlobleData.blueCharacter) < characterNumber - 1)
         {
             try
             {
@@ -352,7 +353,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             blueFaceSlider.transform.position -= Vector3.right * distance;
-            GlobleData.blueCharacter++;
+            GlobleData.blueCharacter = playerCharacters[playerCharacters.IndexOf(GlobleData.blueCharacter) + 1];
         }
         else
         {
@@ -370,11 +371,11 @@ public class SelectDoubleScript : MonoBehaviour {
     }
     /// <summary>
     /// Red's strip is mirrored: its left arrow moves the index forward and the strip right, so
-    /// character n sits at x = +distance * n.
+    /// selectable character n sits at x = +distance * n.
     /// </summary>
     public void RedLeft()
     {
-        if ((int)GlobleData.redCharacter < characterNumber - 1)
+        if (playerCharacters.IndexOf(GlobleData.redCharacter) < characterNumber - 1)
         {
             try
             {
@@ -385,7 +386,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             redFaceSlider.transform.position -= Vector3.left * distance;
-            GlobleData.redCharacter++;
+            GlobleData.redCharacter = playerCharacters[playerCharacters.IndexOf(GlobleData.redCharacter) + 1];
         }
         else
         {
@@ -407,7 +408,7 @@ public class SelectDoubleScript : MonoBehaviour {
     /// </summary>
     public void RedRight()
     {
-        if (GlobleData.redCharacter > 0)
+        if (playerCharacters.IndexOf(GlobleData.redCharacter) > 0)
         {
             try
             {
@@ -418,7 +419,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             redFaceSlider.transform.position -= Vector3.right * distance;
-            GlobleData.redCharacter--;
+            GlobleData.redCharacter = playerCharacters[playerCharacters.IndexOf(GlobleData.redCharacter) - 1];
         }
         else
         {
@@ -431,7 +432,7 @@ public class SelectDoubleScript : MonoBehaviour {
             }
 
             redFaceSlider.position = new Vector3(distance * (characterNumber-1), redFaceSlider.position.y, 0);
-            GlobleData.redCharacter = (Character)characterNumber-1;
+            GlobleData.redCharacter = playerCharacters[characterNumber - 1];
         }
     }
 

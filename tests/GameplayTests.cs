@@ -376,9 +376,24 @@ public class GameplayTests
         ConsolePlayer.Seconds(4.8f);
         Assert.True(IM.redInput);
         BlueTurn();
-        ConsolePlayer.Seconds(14.9f);
+        // A release aimed sideways fires nothing and leaves the clock running.
+        Shoot(900, 470);
+        ConsolePlayer.Seconds(13.3f);
         Assert.True(IM.blueInput);
         ConsolePlayer.Seconds(0.2f);
         Assert.False(IM.blueInput);
+    }
+
+    [Fact]
+    public void After_a_shot_a_release_aimed_sideways_fires_nothing()
+    {
+        Enter("MainSingle");
+        Table(Certain(1, 1, 1, 1));
+        BlueTurn();
+        BlueAt(0, 0);
+        BlueTurn();
+        Shoot(900, 470);
+        Assert.True(IM.blueInput);
+        Assert.Null(Play.Find("Ball"));
     }
 }

@@ -476,4 +476,35 @@ public class LobbyTests
             Play.ToScene("Menu");
         }
     }
+
+    [Fact]
+    public void Two_player_select_steps_over_a_locked_character()
+    {
+        Menu(false);
+        PlayerPrefs.SetInt("C", 0);
+        Play.Click("Double");
+        Play.ToScene("SelectDouble");
+        Assert.False(Active("Blue/FaceSlider/Tsundere"));
+        Play.Click("Blue/Right");
+        Play.Click("Blue/Right");
+        Assert.Equal(Character.Scheming, GlobleData.blueCharacter);
+        Play.Click("Blue/Left");
+        Assert.Equal(Character.Yandere, GlobleData.blueCharacter);
+        Play.Click("Red/Right");
+        Assert.Equal(Character.Sister, GlobleData.redCharacter);
+    }
+
+    [Fact]
+    public void Online_guest_whose_win_notice_is_lost_shows_the_game_over_all_the_same()
+    {
+        using (Peer peer = ToSelect(1, 1000, false))
+        {
+            ToMatch(peer);
+            ConsolePlayer.Frames(60);
+            // The guest's board finds red's base reached; the host's "win" never comes.
+            GM.Win(Camp.Red, Vector2.zero);
+            Play.ToScene("Network_GameOver", 60 * 12);
+            Assert.Equal(Camp.Red, GlobleData.winCamp);
+        }
+    }
 }
