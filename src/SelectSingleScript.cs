@@ -292,32 +292,30 @@ public class SelectSingleScript : MonoBehaviour {
     public void BlueLeft () {
         // Wraps from the first character to the last; the slider moves by distance per step, so
         // its x stays at -distance * index.
-        if (GlobleData.blueCharacter > 0) {
+        if (playerCharacters.IndexOf (GlobleData.blueCharacter) > 0) {
             try {
                 AudioManager.Instance.PlayAudio (normalAud, 1);
             } catch { }
             blueFaceSlider.transform.position -= Vector3.left * distance;
-            GlobleData.blueCharacter -= 1;
+            GlobleData.blueCharacter = playerCharacters[playerCharacters.IndexOf (GlobleData.blueCharacter) - 1];
         } else {
             try {
                 AudioManager.Instance.PlayAudio (normalAud, 1);
             } catch { }
-            // Moving to the last slot relies on unlocked characters having the lowest enum values,
-            // since the index is cast straight to Character.
             blueFaceSlider.position = new Vector3 (-distance * (characterNumber - 1), blueFaceSlider.position.y, 0);
-            GlobleData.blueCharacter = (Character) (characterNumber - 1);
+            GlobleData.blueCharacter = playerCharacters[characterNumber - 1];
         }
     }
 
     public void BlueRight () {
         // Past the last unlocked character it wraps to Natural and slider x 0.
-        if ((int)GlobleData.blueCharacter < characterNumber - 1) {
+        if (playerCharacters.IndexOf (GlobleData.blueCharacter) < characterNumber - 1) {
             try {
                 AudioManager.Instance.PlayAudio (normalAud, 1);
             } catch { }
 
             blueFaceSlider.transform.position -= Vector3.right * distance;
-            GlobleData.blueCharacter += 1;
+            GlobleData.blueCharacter = playerCharacters[playerCharacters.IndexOf (GlobleData.blueCharacter) + 1];
         } else {
             try {
                 AudioManager.Instance.PlayAudio (normalAud, 1);

@@ -507,4 +507,20 @@ public class LobbyTests
             Assert.Equal(Camp.Red, GlobleData.winCamp);
         }
     }
+
+    [Fact]
+    public void Single_select_steps_over_a_locked_character()
+    {
+        Menu(false);
+        PlayerPrefs.SetInt("C", 0);
+        Play.Click("Single");
+        Play.ToScene("SelectSingle");
+        Play.Click("Blue/Right");
+        Play.Click("Blue/Right");
+        Assert.Equal(Character.Scheming, GlobleData.blueCharacter);
+        Play.Click("Blue/Left");
+        Play.Click("Blue/Left");
+        Play.Click("Blue/Left");
+        Assert.Equal(Character.Sister, GlobleData.blueCharacter);
+    }
 }
