@@ -69,8 +69,8 @@ public class App : MonoBehaviour, IRecieveFromServer
         StartCoroutine("DelayReConnet");
     }
     /// <summary>
-    /// Retry: resends the login on the current socket without reopening it, then allows 5 seconds
-    /// before showing failure.
+    /// Retry: opens the socket again, as Start and InitConnet do (the first may never have opened),
+    /// resends the login, then allows 5 seconds before showing failure.
     /// </summary>
     IEnumerator DelayReConnet()
     {
@@ -81,6 +81,8 @@ public class App : MonoBehaviour, IRecieveFromServer
         }
         else
         {
+            NetManager.instance.SocketQuit();
+            yield return StartCoroutine(NetManager.instance.InitSocket());
             TouristsLanding();
         }
         yield return new WaitForSeconds(5.0f);

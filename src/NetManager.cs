@@ -30,6 +30,7 @@ public class NetManager : MonoBehaviour {
 	int port;
     int port_2;
 	private string serverIp;
+    private string serverIp_2;
     private Socket socket;
     private IPAddress ip;
     private IPEndPoint iep;
@@ -69,7 +70,11 @@ public class NetManager : MonoBehaviour {
         {
             try
             {
-                WaitForSend ws = waitforSend.Dequeue();
+                WaitForSend ws;
+                lock (waitforSend)
+                {
+                    ws = waitforSend.Dequeue();
+                }
 
                 ws.ir.OnRecieve(ws.jd);
             }
@@ -103,6 +108,11 @@ public class NetManager : MonoBehaviour {
 				//远程下载IP等设置
 				WWW www = new WWW("http://hosts.example/hosts.txt");
 				yield return www;
+				if (www.error != null)
+				{
+					isInit = false;
+					yield break;
+				}
 				string s = www.text;
 
 				//将返回的字符串解析成数据
@@ -118,6 +128,7 @@ public class NetManager : MonoBehaviour {
 
 				serverIp = ip_1;
 				port = port_1;
+                serverIp_2 = ip_2;
                 this.port_2 = port_2;
 			}
 
@@ -134,7 +145,7 @@ public class NetManager : MonoBehaviour {
             }
             catch
             {
-                ip = IPAddress.Parse(serverIp);
+                ip = IPAddress.Parse(serverIp_2);
                 iep = new IPEndPoint(ip, this.port_2);
                 //建立新线程负责不断接收服务器消息
                 connectThread = new Thread(SocketReceive);
@@ -157,16 +168,19 @@ public class NetManager : MonoBehaviour {
     public void UnRegisterFromServer(IRecieveFromServer ir, string funcName)
     {
         List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
-        if (funcDict.ContainsKey(funcName))
+        lock (funcDict)
         {
-            lifr = funcDict[funcName];
-            lifr.Remove(ir);
+            if (funcDict.ContainsKey(funcName))
+            {
+                lifr = funcDict[funcName];
+                lifr.Remove(ir);
 
-            funcDict[funcName] = lifr;
-        }
-        else
-        {
-            Debug.Log(ir + " no regisrer " + funcName);
+                funcDict[funcName] = lifr;
+            }
+            else
+            {
+                Debug.Log(ir + " no regisrer " + funcName);
+            }
         }
     }
 
@@ -174,25 +188,31 @@ public class NetManager : MonoBehaviour {
     public void RegisterFromServer(IRecieveFromServer ir, string funcName)
     {
         List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
-        if (funcDict.ContainsKey(funcName))
+        lock (funcDict)
         {
-            lifr = funcDict[funcName];
-            lifr.Add(ir);
-            funcDict[funcName] = lifr;
-        }
-        else
-        {
-            lifr.Add(ir);
-            funcDict.Add(funcName, lifr);
+            if (funcDict.ContainsKey(funcName))
+            {
+                lifr = funcDict[funcName];
+                lifr.Add(ir);
+                funcDict[funcName] = lifr;
+            }
+            else
+            {
+                lifr.Add(ir);
+                funcDict.Add(funcName, lifr);
+            }
         }
     }
 
 	public void DeleteFromServer(IRecieveFromServer ir, string funcName)
 	{
         List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
-        lifr = funcDict[funcName];
-        lifr.Remove(ir);
-		funcDict[funcName] = lifr;
+        lock (funcDict)
+        {
+            lifr = funcDict[funcName];
+            lifr.Remove(ir);
+            funcDict[funcName] = lifr;
+        }
     }
 
 	#endregion
@@ -218,14 +238,20 @@ public class NetManager : MonoBehaviour {
         }
 
         //如果字典中包含相关函数名
-        if (funcDict.ContainsKey(funcName))
+        lock (funcDict)
         {
-            List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
-            lifr = funcDict[funcName];
-			for(int i = 0 ; i < lifr.Count; i++)
-			{
-				waitforSend.Enqueue(new WaitForSend( lifr[i], funcBody ));
-			}
+            if (funcDict.ContainsKey(funcName))
+            {
+                List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
+                lifr = funcDict[funcName];
+                for(int i = 0 ; i < lifr.Count; i++)
+                {
+                    lock (waitforSend)
+                    {
+                        waitforSend.Enqueue(new WaitForSend( lifr[i], funcBody ));
+                    }
+                }
+            }
         }
     }
 
@@ -284,10 +310,15 @@ public class NetManager : MonoBehaviour {
     void SocketReceive()
     {
         SocketConnet();
-        while (true)
+        // Never connected: NetManager is not initialised (nothing is sent, InitSocket may run again).
+        if (!socket.Connected)
+        {
+            isInit = false;
+        }
+        while (socket.Connected)
         {
             recvData = new byte[1024];
-            recvLen = socket.Receive(recvData);
+            recvLen = ReceivePacket();
             if (recvLen == 0)
             {
                 SocketConnet();
@@ -344,7 +375,7 @@ public class NetManager : MonoBehaviour {
             return false;
         }
         recvData = new byte[1024];
-        recvLen = socket.Receive(recvData);
+        recvLen = ReceivePacket();
         try
         {
             recvStr = GetJsonFromByte(recvData);
@@ -355,6 +386,27 @@ public class NetManager : MonoBehaviour {
             return false;
         }
         return true;
+    }
+
+    // Reads one whole packet into recvData: the 4-byte length (of the whole packet), then the rest; 0 when the server closed.
+    int ReceivePacket()
+    {
+        int got = 0;
+        int len = 4;
+        while (got < len)
+        {
+            int n = socket.Receive(recvData, got, len - got, SocketFlags.None);
+            if (n == 0)
+                return 0;
+            got += n;
+            if (got == 4)
+            {
+                len = BitConverter.ToInt32(recvData, 0);
+                if (len > recvData.Length)
+                    Array.Resize(ref recvData, len);
+            }
+        }
+        return got;
     }
 #endregion
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
@@ -277,5 +279,116 @@ public class ServerTests
         {
             foreach (string f in hidden) File.Move(f + ".hidden", f);
         }
+    }
+
+    /// <summary>One game packet as the server sends it: ["name","body"].</summary>
+    static byte[] Packet(string name, string body)
+    {
+        JsonData p = new JsonData();
+        p.Add(name);
+        p.Add(body);
+        byte[] json = System.Text.Encoding.UTF8.GetBytes(p.ToJson());
+        byte[] b = new byte[json.Length + 5];
+        BitConverter.GetBytes(json.Length + 5).CopyTo(b, 0);
+        b[4] = 2;
+        json.CopyTo(b, 5);
+        return b;
+    }
+
+    /// <summary>Serves the game's hosts list (hosts.txt) naming this game port, and points hosts.example at it.</summary>
+    static System.Net.HttpListener HostsList(int gamePort)
+    {
+        TcpListener free = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        free.Start();
+        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+        free.Stop();
+        System.Net.HttpListener http = new System.Net.HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        http.Start();
+        new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    System.Net.HttpListenerContext c = http.GetContext();
+                    byte[] b = System.Text.Encoding.ASCII.GetBytes("127.0.0.1 " + gamePort + "\n127.0.0.1 1\n");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }
+            }
+            catch (Exception) { } // stopped
+        }) { IsBackground = true }.Start();
+        ConsolePlayer.HostMap["hosts.example"] = "127.0.0.1:" + port;
+        return http;
+    }
+
+    [Fact]
+    public void A_login_while_the_server_is_down_fails_and_its_retry_reaches_the_server_once_up_even_when_two_replies_share_one_read()
+    {
+        // A scripted server whose game port answers a login with login_rsp and rank_rsp in one write.
+        TcpListener game = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        game.Start();
+        Socket client = null;
+        new Thread(() =>
+        {
+            try
+            {
+                client = game.AcceptSocket();
+                client.Receive(new byte[1024]);
+                byte[] a = Packet("login_rsp", "{\"err\":\"ok\",\"roleId\":7,\"diamond\":1,\"gold\":2,\"level\":1,\"level_exp\":100,\"exp\":0}");
+                client.Send(a.Concat(Packet("rank_rsp", "{\"single\":[]}")).ToArray());
+            }
+            catch (Exception) { } // stopped
+        }) { IsBackground = true }.Start();
+        System.Net.HttpListener http = null;
+        try
+        {
+            Play.Boot();
+            Probe probe = new Probe();
+            NetManager.instance.RegisterFromServer(probe, "rank_rsp");
+            ConsolePlayer.HostMap["hosts.example"] = "127.0.0.1:1";
+
+            // No hosts list: no exception on the way, the login goes out (App sets the plat as it sends it) and fails.
+            TextWriter was = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { Play.Live(() => PlayerPrefs.GetString("plat") == "guest", 600); }
+            finally { Console.SetOut(was); }
+            Assert.DoesNotContain("Exception", log.ToString());
+            Play.Until(() => Play.Find("connetFail") != null);
+
+            // The server is up: the retry logs in, and both replies of the one read are handed out.
+            http = HostsList(((System.Net.IPEndPoint)game.LocalEndpoint).Port);
+            Play.Click("connetFail/reConnet");
+            Assert.Null(Play.Find("connetFail"));
+            Play.LiveToScene("Menu", 600);
+            Assert.Equal("7", PlayerData.roleId);
+            Play.Live(() => probe.bodies.Count > 0, 60);
+            NetManager.instance.UnRegisterFromServer(probe, "rank_rsp");
+        }
+        finally
+        {
+            if (http != null) http.Stop();
+            game.Stop();
+            if (client != null) client.Close();
+        }
+    }
+
+    [Fact]
+    public void With_the_game_port_refusing_the_login_fails_and_offline_play_stays_in_the_menu()
+    {
+        Play.Boot();
+        System.Net.HttpListener http = HostsList(1);
+        try
+        {
+            Play.Live(() => PlayerPrefs.GetString("plat") == "guest", 600);
+            Play.Until(() => Play.Find("connetFail") != null);
+            Play.Click("offLine");
+            Play.ToScene("Menu");
+            ConsolePlayer.Seconds(3);
+            Assert.Equal("Menu", Play.Scene);
+        }
+        finally { http.Stop(); }
     }
 }
