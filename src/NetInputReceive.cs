@@ -11,6 +11,11 @@ public  class NetInputReceive : MonoBehaviour, IRecieveFromServer{
 
     }
 
+    void OnDestroy()
+    {
+        NetManager.instance.UnRegisterFromServer(this, "transfer");
+    }
+
     public void OnRecieve(string jd)
     {
         try

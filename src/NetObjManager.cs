@@ -31,6 +31,10 @@ public class NetObjManager : MonoBehaviour,IRecieveFromServer
     {
         NetManager.instance.RegisterFromServer(this, "transfer");
     }
+    void OnDestroy()
+    {
+        NetManager.instance.UnRegisterFromServer(this, "transfer");
+    }
     public void OnRecieve(string funcbody)
     {
         TransferMessage message = LitJson.JsonMapper.ToObject<TransferMessage>(funcbody);

@@ -25,6 +25,11 @@ public class NetPlayCtrl : MonoBehaviour, IRecieveFromServer {
         im = GetComponent<InputManager>();
     }
 
+    void OnDestroy()
+    {
+        NetManager.instance.UnRegisterFromServer(this, "transfer");
+    }
+
     public void OnRecieve(string funcbody)
     {
         try

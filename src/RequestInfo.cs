@@ -13,6 +13,10 @@ public class RequestInfo : MonoBehaviour,IRecieveFromServer
         NetManager.instance.RegisterFromServer(this, "role_rsp");
         Request();
     }
+    void OnDestroy()
+    {
+        NetManager.instance.UnRegisterFromServer(this, "role_rsp");
+    }
     public void Request()
     {
         JsonData data = new JsonData();

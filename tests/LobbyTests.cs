@@ -443,6 +443,8 @@ public class LobbyTests
                 Play.Live(() => GlobleData.winCamp == Camp.Red);
             }
             Play.ToScene("Network_GameOver");
+            // The online match's NetObjManager left the server's receivers with its scene.
+            Assert.DoesNotContain(NetManager.funcDict["transfer"], r => r is NetObjManager);
 
             Assert.True(Get<Animator>("gameOverAnim").GetCurrentAnimatorStateInfo(0).IsName("win_blue"));
             Assert.Equal("1000", Text("reduceRedGold"));
