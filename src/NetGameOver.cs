@@ -93,6 +93,8 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
     {
         if (GlobleData.winCamp == Camp.Red)
         StartCoroutine(ReduceBlueSuccess());
+        else
+        StartCoroutine(ReduceBlueFail());
     }
 
     #endregion

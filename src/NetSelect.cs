@@ -100,6 +100,8 @@ public class NetSelect : MonoBehaviour , IRecieveFromServer{
 
     public void Ready()  //ready button
     {
+        if (isReady)
+            return;
         blueClock.enabled = false;
         blueReadAnim.Play("BLUE_ready_001");
         isReady = true;
