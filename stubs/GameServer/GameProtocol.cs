@@ -31,7 +31,7 @@ namespace GameServer
 
     class GameProtocol
     {
-        const int MaxJson = 1019; // the client reads one packet per Receive into 1024 bytes
+        const int MaxJson = 1019; // a packet fits the client's 1024-byte receive buffer
         readonly object gate = new object();
         readonly Accounts accounts;
         readonly Dictionary<int, Session> waiting = new Dictionary<int, Session>();
@@ -52,7 +52,7 @@ namespace GameServer
 
         #region packets
 
-        /// <summary>One packet at a time, 30 ms apart, so that each Receive of the client gets exactly one.</summary>
+        /// <summary>One packet at a time, 30 ms apart.</summary>
         void SendLoop(Session s)
         {
             try
