@@ -9,7 +9,8 @@ using LitJson;
 /// step in force (the first step also spawns its extraRound rows). Single mode: red's rows start at
 /// y 4 and come down the whole field. Two players: blue's rows start at y 1 and red's at y -1, each
 /// crossing the other camp's half. A block reaching y 4 (red base) or -4 (blue base) ends the match.
-/// Online, the host sends each spawned row in a "spawn" transfer and the guest spawns its mirror.
+/// Online, the host sends each spawned row in a "spawn" transfer and the guest spawns its mirror
+/// (and takes the host's last step, so its own Win records the end).
 /// </summary>
 public class MapManager : MonoBehaviour, IRecieveFromServer
 {
@@ -105,6 +106,8 @@ public class MapManager : MonoBehaviour, IRecieveFromServer
         GameObject reached = Advance(camp);
         if (reached != null)
         {
+            // Online, the guest's board takes this last step too, so its own Win is called.
+            SendRow(camp, 1, new List<SpawnMessage>());
             gm.Win(camp == Camp.Blue ? Camp.Red : Camp.Blue, reached.transform.position);
             yield break;
         }
@@ -121,18 +124,26 @@ public class MapManager : MonoBehaviour, IRecieveFromServer
             {
                 Spawn(camp, m);
             }
-            if (gm.isOnllion)
-            {
-                TransferMessage t = new TransferMessage();
-                t.msgName = "spawn";
-                t.camp = (int)camp;
-                t.index = i == 0 ? 1 : 0;
-                t.prefabList = row;
-                NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(t));
-            }
+            SendRow(camp, i == 0 ? 1 : 0, row);
         }
         yield return new WaitForSeconds(0.3f);
         gm.OverMyRound();
+    }
+
+    /// <summary>
+    /// Online, a "spawn" transfer of the camp's row; index 1: the other board advances first.
+    /// </summary>
+    void SendRow(Camp camp, int index, List<SpawnMessage> row)
+    {
+        if (gm.isOnllion)
+        {
+            TransferMessage t = new TransferMessage();
+            t.msgName = "spawn";
+            t.camp = (int)camp;
+            t.index = index;
+            t.prefabList = row;
+            NetManager.instance.SocketSend("transfer", JsonMapper.ToJson(t));
+        }
     }
 
     /// <summary>
@@ -255,7 +266,12 @@ public class MapManager : MonoBehaviour, IRecieveFromServer
         Prune(Camp.Red);
         if (t.index == 1)
         {
-            Advance(camp);
+            GameObject reached = Advance(camp);
+            if (reached != null)
+            {
+                gm.Win(camp == Camp.Blue ? Camp.Red : Camp.Blue, reached.transform.position);
+                return;
+            }
         }
         foreach (SpawnMessage m in t.prefabList)
         {

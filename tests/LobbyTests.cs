@@ -502,11 +502,13 @@ public class LobbyTests
         using (Peer peer = ToSelect(1, 1000, false))
         {
             ToMatch(peer);
-            ConsolePlayer.Frames(60);
-            // The guest's board finds red's base reached; the host's "win" never comes.
-            GM.Win(Camp.Red, Vector2.zero);
-            Play.ToScene("Network_GameOver", 60 * 12);
-            Assert.Equal(Camp.Red, GlobleData.winCamp);
+            // The host's block steps on to this player's base; the host's "win" never comes.
+            MapManager map = GM.GetComponent<MapManager>();
+            peer.Send("transfer", "{\"msgName\":\"spawn\",\"camp\":0,\"index\":1,\"prefabList\":[{\"prefabName\":\"Block\",\"x\":0,\"y\":3,\"hp\":3,\"maxHp\":3}]}");
+            Play.Live(() => map.Items(Camp.Red).Count > 0);
+            peer.Send("transfer", "{\"msgName\":\"spawn\",\"camp\":0,\"index\":1,\"prefabList\":[]}");
+            Play.LiveToScene("Network_GameOver", 60 * 12);
+            Assert.Equal(Camp.Blue, GlobleData.winCamp);
         }
     }
 
