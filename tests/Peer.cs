@@ -27,12 +27,18 @@ public class Peer : IDisposable
     /// <summary>Sends ["name",body] with body inserted as it is (JSON text), or ["name"] when body is null.</summary>
     public void Send(string name, string body)
     {
-        byte[] json = Encoding.UTF8.GetBytes(body == null ? "[\"" + name + "\"]" : "[\"" + name + "\"," + body + "]");
+        socket.Send(Frame(body == null ? "[\"" + name + "\"]" : "[\"" + name + "\"," + body + "]"));
+    }
+
+    /// <summary>One packet of that JSON text: its length + 5, the type byte, the UTF-8 bytes.</summary>
+    public static byte[] Frame(string jsonText)
+    {
+        byte[] json = Encoding.UTF8.GetBytes(jsonText);
         byte[] p = new byte[json.Length + 5];
         BitConverter.GetBytes(json.Length + 5).CopyTo(p, 0);
         p[4] = 2;
         json.CopyTo(p, 5);
-        socket.Send(p);
+        return p;
     }
 
     /// <summary>The body (JSON text) of the first not yet taken packet of that name, waiting for it; null on timeout.</summary>

@@ -64,7 +64,7 @@ public static class Play
         ToScene("Menu");
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();

@@ -25,6 +25,9 @@ public class ServerTests
         Play.Live(() => Play.Scene == "Menu" || LoggedIn() || Play.Find("connetFail") != null, 2400);
     }
 
+    /// <summary>The server stand-in's catalog folder (data/ beside its assembly).</summary>
+    static string Catalog { get { return Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data"); } }
+
     static string NewOpenId() { return Guid.NewGuid().ToString("N").Substring(0, 16); }
 
     /// <summary>Boots the game (and the server) as a device whose saved login is this openid, token and plat.</summary>
@@ -165,7 +168,7 @@ public class ServerTests
     public void The_catalog_is_downloaded_saved_and_shown_by_the_store()
     {
         Play.Boot();
-        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string catalog = Catalog;
         string local = Application.persistentDataPath + "/assets/";
         var kinds = new[]
         {
@@ -235,7 +238,7 @@ public class ServerTests
     public void A_saved_catalog_file_of_another_version_is_downloaded_and_saved_again()
     {
         Play.Boot();
-        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string catalog = Catalog;
         string local = Application.persistentDataPath + "/assets/StoreData/";
         Func<string, string> served = f => string.Concat(File.ReadAllLines(Path.Combine(catalog, f + ".json")));
         Func<string, string> saved = f => File.Exists(local + f + ".txt") ? string.Concat(File.ReadAllLines(local + f + ".txt")) : null;
@@ -263,7 +266,7 @@ public class ServerTests
     [Fact]
     public void A_failed_catalog_or_picture_download_is_skipped_and_the_rest_still_come()
     {
-        string catalog = Path.Combine(Path.GetDirectoryName(new Uri(typeof(GameServer.GameServerHost).Assembly.CodeBase).LocalPath), "data");
+        string catalog = Catalog;
         string[] hidden = { Path.Combine(catalog, "avatar_Info.json"), Path.Combine(catalog, "GamePicture/bullet_Diamond/1.png") };
         foreach (string f in hidden) File.Move(f, f + ".hidden");
         try
@@ -287,21 +290,13 @@ public class ServerTests
         JsonData p = new JsonData();
         p.Add(name);
         p.Add(body);
-        byte[] json = System.Text.Encoding.UTF8.GetBytes(p.ToJson());
-        byte[] b = new byte[json.Length + 5];
-        BitConverter.GetBytes(json.Length + 5).CopyTo(b, 0);
-        b[4] = 2;
-        json.CopyTo(b, 5);
-        return b;
+        return Peer.Frame(p.ToJson());
     }
 
     /// <summary>Serves the game's hosts list (hosts.txt) naming this game port, and points hosts.example at it.</summary>
     static System.Net.HttpListener HostsList(int gamePort)
     {
-        TcpListener free = new TcpListener(System.Net.IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
+        int port = Play.FreePort();
         System.Net.HttpListener http = new System.Net.HttpListener();
         http.Prefixes.Add("http://127.0.0.1:" + port + "/");
         http.Start();
