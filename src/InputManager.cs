@@ -99,9 +99,9 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
         if (Input.GetMouseButton(0))
         {
             isMouse = true;
-            if (GlobleData.netMode == 1)
+            if (GlobleData.netMode == NetGameMode.Net)
             {
-                // In netMode 1, the first press hides the hurry prompt.
+                // Online, the first press hides the hurry prompt.
                 if (GameManger.instance.hurryObj.activeSelf)
                     GameManger.instance.hurryObj.SetActive(false);
             }
@@ -256,7 +256,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
         // and keeps blue's turn and its clock.
         if (finalDir.y > 0 && finalDir.y / Mathf.Abs(finalDir.x) > 0.15)
         {
-            if (GlobleData.netMode == 1)
+            if (GlobleData.netMode == NetGameMode.Net)
             {
                 GameManger.instance.blueClock.enabled = false;
             }
@@ -308,7 +308,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             {
                 // Rounded to 8 decimals, e.g. 0.123456789 becomes 0.12345679, before use.
                 Vector2 dir = new Vector2(float.Parse(tmm.x.ToString("f8")), float.Parse(tmm.y.ToString("f8")));
-                if (GlobleData.netMode == 1)
+                if (GlobleData.netMode == NetGameMode.Net)
                 {
                     GameManger.instance.redClock.enabled = false;
                 }

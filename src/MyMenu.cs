@@ -83,8 +83,8 @@ public class MenuScript : MonoBehaviour, IRecieveFromServer
             return;
         selectPanel.SetActive(true);
         gamePanel.SetActive(false);
-        // netMode 1 is remembered so JudgeFirst reopens selection the next time the menu loads.
-        GlobleData.netMode = 1;
+        // The online mode is remembered so JudgeFirst reopens selection the next time the menu loads.
+        GlobleData.netMode = NetGameMode.Net;
     }
     //关闭选择角色的页面
     public void CloseSelect()
@@ -165,14 +165,14 @@ public class MenuScript : MonoBehaviour, IRecieveFromServer
             promptUi.SetActive(true);
             PlayerPrefs.SetInt("FirstGame", 1);
         }
-        // netMode 0 shows the game panel and 1 shows selection; other values leave both panels as
+        // netMode 0 shows the game panel and Net shows selection; other values leave both panels as
         // they are.
         switch (GlobleData.netMode)
         {
             case 0:
                 CloseSelect();
                 break;
-            case 1:
+            case NetGameMode.Net:
                 OpenSelect();
                 break;
             default:

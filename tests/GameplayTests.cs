@@ -366,7 +366,7 @@ public class GameplayTests
     [Fact]
     public void Online_an_unshot_turn_shows_the_hurry_at_10_s_and_passes_at_15_s()
     {
-        Enter("Network_double", 1, true);
+        Enter("Network_double", NetGameMode.Net, true);
         // Red (the other player) moves first; its clock runs here too.
         Play.Until(() => IM.redInput);
         ConsolePlayer.Seconds(9.9f);

@@ -95,7 +95,7 @@ public class ScreensTests
         Play.Click("Online");
         Assert.True(Active("selectPanel"));
         Assert.False(Active("gamePanel"));
-        Assert.Equal(1, GlobleData.netMode);
+        Assert.Equal(NetGameMode.Net, GlobleData.netMode);
         Transform stakes = Play.Find("Stakes").transform;
         ConsolePlayer.Frames(120);
         Assert.Equal(0f, stakes.Find("0").position.x, 1);
