@@ -163,7 +163,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
 
     public void StayInputRed(Vector3 pos)
     {
-        Vector3 inputColor = new Vector3((int)pos.x, (int)pos.y, 0);
+        Vector3 inputPos = new Vector3((int)pos.x, (int)pos.y, 0);
         Vector3 screenPos = Camera.main.WorldToScreenPoint(redCan.transform.position);
         Vector3 dir = Input.mousePosition - screenPos;
 
@@ -223,9 +223,9 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
     }
     public void StayInputBlue(Vector3 pos)
     {
-        Vector3 inputColor = new Vector3((int)pos.x, (int)pos.y, 0f);
+        Vector3 inputPos = new Vector3((int)pos.x, (int)pos.y, 0f);
         Vector3 screenPos = Camera.main.WorldToScreenPoint(blueCan.transform.position);
-        Vector3 dir = inputColor - screenPos;
+        Vector3 dir = inputPos - screenPos;
 
 
         // Mirror of red's limit: upward, slope above 0.15. For example, dx 100 with dy 20 gives
@@ -242,7 +242,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             // the shot message.
             if (isNet)
             {
-                nis.SendTouch(inputColor);
+                nis.SendTouch(inputPos);
             }
         }
         else

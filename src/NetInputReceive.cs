@@ -3,7 +3,7 @@ using UnityEngine;
 public  class NetInputReceive : MonoBehaviour, IRecieveFromServer{
 
     private InputManager im;
-    private string str = "Exit";
+    private string exitMsgName = "Exit";
     // Use this for initialization
     void Start () {
         im = GetComponent<InputManager>();
@@ -21,7 +21,7 @@ public  class NetInputReceive : MonoBehaviour, IRecieveFromServer{
         try
         {
             TransferMessage message = LitJson.JsonMapper.ToObject<TransferMessage>(jd);
-            if (message.msgName == str)
+            if (message.msgName == exitMsgName)
             {
                 Vector2 vec = new Vector2((float)message.x, (float)message.y);
                 im.ExitInputRed(-vec);

@@ -43,7 +43,7 @@ public class NetManager : MonoBehaviour {
     bool isInit = false;
     private float tempTime;
     private float TimeRate = 0.1f; // 缓冲刷新时间
-	int i = 0;
+	int sendCount = 0;
 
 
 	void Awake()
@@ -113,18 +113,18 @@ public class NetManager : MonoBehaviour {
 					isInit = false;
 					yield break;
 				}
-				string s = www.text;
+				string hosts = www.text;
 
 				//将返回的字符串解析成数据
-				string[] str = s.Split('\n');
-				string[] str1 = str[0].Split(' ');
-				string[] str2 = str[1].Split(' ');
+				string[] lines = hosts.Split('\n');
+				string[] first = lines[0].Split(' ');
+				string[] second = lines[1].Split(' ');
 
-				string ip_1 = str1[0];
-				int port_1 = int.Parse(str1[1]);
+				string ip_1 = first[0];
+				int port_1 = int.Parse(first[1]);
 
-				string ip_2 = str2[0];
-				int port_2 = int.Parse(str2[1]);
+				string ip_2 = second[0];
+				int port_2 = int.Parse(second[1]);
 
 				serverIp = ip_1;
 				port = port_1;
@@ -294,13 +294,13 @@ public class NetManager : MonoBehaviour {
         try
         {
             socket.Send(sendData, 0, sendData.Length, SocketFlags.None);
-            Debug.Log(i+ "success to send ： " + sendStr);
+            Debug.Log(sendCount+ "success to send ： " + sendStr);
         }
         catch
         {
-            Debug.Log(i + "fail to send ： " + sendStr);
+            Debug.Log(sendCount + "fail to send ： " + sendStr);
         }
-        i++;
+        sendCount++;
     }
 #endregion
 

@@ -35,7 +35,7 @@ public class SliderListMx : MonoBehaviour
 
     private GameObject objParent;
 
-    private bool moveEnd;
+    private bool isMoving;
 
     List<GameObject> objList = new List<GameObject>();
 
@@ -75,9 +75,9 @@ public class SliderListMx : MonoBehaviour
 
     public void LeftMoveEvent()
     {
-        // moveEnd is true while a slide coroutine runs; presses during a slide are dropped so
+        // isMoving is true while a slide coroutine runs; presses during a slide are dropped so
         // number and the target positions stay in step.
-        if (moveEnd)
+        if (isMoving)
         {
             return;
         }
@@ -99,7 +99,7 @@ public class SliderListMx : MonoBehaviour
 
     public void RightMoveEvent()
     {
-        if (moveEnd)
+        if (isMoving)
         {
             return;
         }
@@ -118,12 +118,12 @@ public class SliderListMx : MonoBehaviour
 
     private void Move(float pos)
     {
-        StartCoroutine(Mo(pos));
+        StartCoroutine(MoveBy(pos));
     }
 
-    IEnumerator Mo(float pos)
+    IEnumerator MoveBy(float pos)
     {
-        moveEnd = true;
+        isMoving = true;
         // Targets are taken once, from world positions at the start of the slide, while the layout
         // in ObjPosHandler uses local positions; the two spacings agree only when the parent has
         // unit scale.
@@ -178,7 +178,7 @@ public class SliderListMx : MonoBehaviour
             yield return new WaitForSeconds(0f);
         }
  
-        moveEnd = false;
+        isMoving = false;
 
         yield return null;
     }
@@ -187,14 +187,14 @@ public class SliderListMx : MonoBehaviour
     {
         // Closing the panel stops a running slide: its items land on their slots at once, so the
         // buttons work again when the panel reopens.
-        if (moveEnd)
+        if (isMoving)
         {
             for (int i = 0; i < objList.Count; i++)
             {
                 objList[i].transform.localPosition = new Vector3(initPos.x + (i - number) * objInterval, initPos.y, initPos.z);
                 objList[i].transform.localScale = i == number ? changeSize : initSize;
             }
-            moveEnd = false;
+            isMoving = false;
         }
     }
 
@@ -244,14 +244,13 @@ public class SliderListMx : MonoBehaviour
     /// </summary>
     void ObjPosHandler()
     {
-        // This local offset shadows the number field.
-        float number = 0;
+        float offset = 0;
         foreach (var a in objList)
         {
             Vector3 initialObjPos = a.gameObject.transform.localPosition;
-            a.gameObject.transform.localPosition = new Vector3(initPos.x+number, initPos.y, initPos.z);
+            a.gameObject.transform.localPosition = new Vector3(initPos.x+offset, initPos.y, initPos.z);
 
-            if (number == 0)
+            if (offset == 0)
             {
                 a.gameObject.transform.localScale = changeSize;
             }
@@ -259,7 +258,7 @@ public class SliderListMx : MonoBehaviour
             {
                 a.gameObject.transform.localScale = initSize;
             }
-            number += objInterval;
+            offset += objInterval;
         }
     }
 }

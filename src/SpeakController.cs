@@ -245,7 +245,7 @@ public class SpeakController : MonoBehaviour, IOverRound {
                 }
                 if (redState == RedState.DangerousRed)
                 {
-                    bool safe = false;
+                    bool inDanger = false;
                     Collider2D[] cols = Physics2D.OverlapBoxAll(new Vector2(0, 3), new Vector2(10, 0.9f), 0);
                     for (int i = 0; i < cols.Length; i++)
                     {
@@ -253,12 +253,12 @@ public class SpeakController : MonoBehaviour, IOverRound {
                         {
                             if (cols[i].GetComponent<Block>().camp == Camp.Blue)
                             {
-                                safe = true;
+                                inDanger = true;
                                 break;
                             }
                         }
                     }
-                    if (!safe) OnNormalRed();
+                    if (!inDanger) OnNormalRed();
                 }
             }
             if (blueState != BlueState.SuccessBlue)// 搞蓝色的吓唬人
@@ -286,7 +286,7 @@ public class SpeakController : MonoBehaviour, IOverRound {
 
             if (blueState == BlueState.DangerousBlue)
             {
-                var safe = false;
+                var inDanger = false;
                 Collider2D[] cols = Physics2D.OverlapBoxAll(new Vector2(0, -3), new Vector2(10, 0.9f), 0);
                 for (int i = 0; i < cols.Length; i++)
                 {
@@ -294,12 +294,12 @@ public class SpeakController : MonoBehaviour, IOverRound {
                     {
                         if (cols[i].GetComponent<Block>().camp == Camp.Red)
                         {
-                            safe = true;
+                            inDanger = true;
                             break;
                         }
                     }
                 }
-                if (!safe) OnNormalBlue();
+                if (!inDanger) OnNormalBlue();
             }
         }
         catch { }

@@ -12,7 +12,7 @@ public class StoreScript : MonoBehaviour {
     public Text gNumber;
     public AudioClip aud;
 
-    Transform chataterList;
+    Transform characterList;
     Button c_Left;
     Button c_Right;
 
@@ -55,7 +55,7 @@ public class StoreScript : MonoBehaviour {
         // The menu scene is preloaded with activation held back, so Back can switch to it at once;
         // ao must already be set by the time Back is clicked.
         StartCoroutine("FadeBack");
-        chataterList = transform.Find("CharacterList_txt");
+        characterList = transform.Find("CharacterList_txt");
         // Every lookup goes by hierarchy name, so renaming an object in the scene makes Find
         // return null and Start throw.
         c_Left = transform.Find("jiantou").GetComponent<Button>();
@@ -65,17 +65,17 @@ public class StoreScript : MonoBehaviour {
         b_Left = transform.Find("jiantou (3)").GetComponent<Button>();
         b_Right = transform.Find("jiantou (2)").GetComponent<Button>();
 
-        characterC = chataterList.Find("C").GetComponent<Button>();
-        characterD = chataterList.Find("D").GetComponent<Button>();
-        characterE = chataterList.Find("E").GetComponent<Button>();
-        characterF = chataterList.Find("F").GetComponent<Button>();
+        characterC = characterList.Find("C").GetComponent<Button>();
+        characterD = characterList.Find("D").GetComponent<Button>();
+        characterE = characterList.Find("E").GetComponent<Button>();
+        characterF = characterList.Find("F").GetComponent<Button>();
 
-        aName = chataterList.Find("A").Find("LYN").GetComponent<Text>();
-        bName = chataterList.Find("B").Find("LYN").GetComponent<Text>();
-        cName = chataterList.Find("C").Find("LYN").GetComponent<Text>();
-        dName = chataterList.Find("D").Find("LYN").GetComponent<Text>();
-        eName = chataterList.Find("E").Find("LYN").GetComponent<Text>();
-        fName = chataterList.Find("F").Find("LYN").GetComponent<Text>();
+        aName = characterList.Find("A").Find("LYN").GetComponent<Text>();
+        bName = characterList.Find("B").Find("LYN").GetComponent<Text>();
+        cName = characterList.Find("C").Find("LYN").GetComponent<Text>();
+        dName = characterList.Find("D").Find("LYN").GetComponent<Text>();
+        eName = characterList.Find("E").Find("LYN").GetComponent<Text>();
+        fName = characterList.Find("F").Find("LYN").GetComponent<Text>();
 
         aName.text = GlobleData.name_0;
         bName.text = GlobleData.name_1;
@@ -163,7 +163,7 @@ public class StoreScript : MonoBehaviour {
 
             }
             // Subtracting Vector3.left * 2 adds 2 to x.
-            chataterList.transform.position = chataterList.transform.position - Vector3.left * 2;
+            characterList.transform.position = characterList.transform.position - Vector3.left * 2;
             posIndex--;
         }
         else
@@ -176,7 +176,7 @@ public class StoreScript : MonoBehaviour {
             {
 
             }
-            chataterList.position = new Vector3(-8, chataterList.position.y, 0);
+            characterList.position = new Vector3(-8, characterList.position.y, 0);
             posIndex = 3;
         }
     }
@@ -194,7 +194,7 @@ public class StoreScript : MonoBehaviour {
             {
 
             }
-            chataterList.transform.position = chataterList.transform.position - Vector3.right * 2;
+            characterList.transform.position = characterList.transform.position - Vector3.right * 2;
             posIndex++;
         }
         else
@@ -207,7 +207,7 @@ public class StoreScript : MonoBehaviour {
             {
 
             }
-            chataterList.position = new Vector3(-2, chataterList.position.y, 0);
+            characterList.position = new Vector3(-2, characterList.position.y, 0);
             posIndex = 0;
         }
     }

@@ -405,11 +405,11 @@ public class WWWCharacter : MonoBehaviour
         files.Close();
         files.Dispose();
         files = null;
-        int height = 800;
-        int width = 640;
+        int width = 800;
+        int height = 640;
         // The starting size does not matter here: LoadImage resizes the texture to fit the decoded
         // image.
-        Texture2D texture = new Texture2D(height, width);
+        Texture2D texture = new Texture2D(width, height);
         texture.LoadImage(imgByte);
 
         // The pivot at (0,0) puts the bottom-left corner at the origin, unlike the centred pivots
@@ -561,7 +561,7 @@ public class WWWCharacter : MonoBehaviour
     {
         // Stays false for an unknown name, so an existing file with such a name is never
         // rewritten.
-        bool isb = false;
+        bool needsUpdate = false;
         switch (name)
         {
             case "Version":
@@ -569,37 +569,37 @@ public class WWWCharacter : MonoBehaviour
                 Version v2 = GetVersion(LoadFile(filePath));
                 // A version that differs in any way counts as newer; the strings are compared
                 // exactly, so "1.0" and "1.00" count as different.
-                IsUpdate<Version>(v1, v2,ref isb);
+                IsUpdate<Version>(v1, v2,ref needsUpdate);
                 break;
             case "AvatarInfo":
                 AvatarInfo ai1 = GetAvatarData(data);
                 AvatarInfo ai2 = GetAvatarData(LoadFile(filePath));
-                IsUpdate<AvatarInfo>(ai1, ai2,ref isb);
+                IsUpdate<AvatarInfo>(ai1, ai2,ref needsUpdate);
                 break;
             case "BulletDiamondInfo":
                 BulletDiamondInfo bdi1 = GetBulletDiamondData(data);
                 BulletDiamondInfo bdi2 = GetBulletDiamondData(LoadFile(filePath));
-                IsUpdate<BulletDiamondInfo>(bdi1, bdi2,ref isb);
+                IsUpdate<BulletDiamondInfo>(bdi1, bdi2,ref needsUpdate);
                 break;
             case "BulletGoldInfo":
                 BulletGoldInfo bgi1 = GetBulletGoldData(data);
                 BulletGoldInfo bgi2 = GetBulletGoldData(LoadFile(filePath));
-                IsUpdate<BulletGoldInfo>(bgi1, bgi2,ref isb);
+                IsUpdate<BulletGoldInfo>(bgi1, bgi2,ref needsUpdate);
                 break;
             case "CannonDiamondInfo":
                 CannonDiamondInfo cdi1 = GetCannonDiamondData(data);
                 CannonDiamondInfo cdi2 = GetCannonDiamondData(LoadFile(filePath));
-                IsUpdate<CannonDiamondInfo>(cdi1, cdi2, ref isb);
+                IsUpdate<CannonDiamondInfo>(cdi1, cdi2, ref needsUpdate);
                 break;
             case "CannonGoldInfo":
                 CannonGoldInfo cgi1 = GetCannonGoldData(data);
                 CannonGoldInfo cgi2 = GetCannonGoldData(LoadFile(filePath));
-                IsUpdate<CannonGoldInfo>(cgi1, cgi2, ref isb);
+                IsUpdate<CannonGoldInfo>(cgi1, cgi2, ref needsUpdate);
                 break;
             default:
                 break;
         }
-        return isb;
+        return needsUpdate;
     }
     /// <summary>
     /// 判断是否需要更新
@@ -607,18 +607,18 @@ public class WWWCharacter : MonoBehaviour
     /// <typeparam name="T">继承于版本基类</typeparam>
     /// <param name="sv">服务器上的数据</param>
     /// <param name="lo">本地上的数据</param>
-    /// <param name="isb">是否需要更新</param>
-    public void IsUpdate<T>(T sv, T lo,ref bool isb) where T : Version
+    /// <param name="needsUpdate">是否需要更新</param>
+    public void IsUpdate<T>(T sv, T lo,ref bool needsUpdate) where T : Version
     {
         // A local file that failed to parse (null) is rewritten; a server side that failed to
         // parse still throws here.
         if (lo != null && sv.version == lo.version)
         {
-            isb = false;
+            needsUpdate = false;
         }
         else
         {
-            isb = true;
+            needsUpdate = true;
         }
     }
     /// <summary>
@@ -651,107 +651,107 @@ public class WWWCharacter : MonoBehaviour
     {
 
         //版本号详细信息
-        WWW wwwjson = new WWW(versionUrl);
+        WWW versionWww = new WWW(versionUrl);
         // This first request is polled with no yield before it, unlike the ones that follow; the
         // loop alone does the waiting.
         while (true)
         {
-            if (wwwjson.isDone)
+            if (versionWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjson.error == null)
+        if (versionWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, wwwjson.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), versionFileName, versionWww.text));
         }
-        Debug.Log("versionUrl***********" + wwwjson.text);
+        Debug.Log("versionUrl***********" + versionWww.text);
 
         //头像信息
-        WWW wwwjsons = new WWW(avatarInfoUrl);
-        yield return wwwjsons;
+        WWW avatarWww = new WWW(avatarInfoUrl);
+        yield return avatarWww;
         while (true)
         {
-            if (wwwjsons.isDone)
+            if (avatarWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjsons.error == null)
+        if (avatarWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, wwwjsons.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), avatarInfoFileName, avatarWww.text));
         }
-        Debug.Log("avatarInfoUrl***********" + wwwjsons.text);
+        Debug.Log("avatarInfoUrl***********" + avatarWww.text);
 
         //钻石子弹
-        WWW wwwjsonss = new WWW(bulletDiamondInfoUrl);
-        yield return wwwjsonss;
+        WWW bulletDiamondWww = new WWW(bulletDiamondInfoUrl);
+        yield return bulletDiamondWww;
         while (true)
         {
-            if (wwwjsonss.isDone)
+            if (bulletDiamondWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjsonss.error == null)
+        if (bulletDiamondWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, wwwjsonss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletDiamondInfoFileName, bulletDiamondWww.text));
         }
-        Debug.Log("bulletDiamondInfoUrl***********" + wwwjsonss.text);
+        Debug.Log("bulletDiamondInfoUrl***********" + bulletDiamondWww.text);
 
         //银球子弹
-        WWW wwwjsonsss = new WWW(bulletGoldInfoUrl);
-        yield return wwwjsonsss;
+        WWW bulletGoldWww = new WWW(bulletGoldInfoUrl);
+        yield return bulletGoldWww;
         while (true)
         {
-            if (wwwjsonsss.isDone)
+            if (bulletGoldWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjsonsss.error == null)
+        if (bulletGoldWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, wwwjsonsss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), bulletGoldInfoFileName, bulletGoldWww.text));
         }
-        Debug.Log("bulletGoldInfoUrl***********" + wwwjsonsss.text);
+        Debug.Log("bulletGoldInfoUrl***********" + bulletGoldWww.text);
 
         //钻石炮台
-        WWW wwwjsonssss = new WWW(cannonDiamondInfoUrl);
-        yield return wwwjsonssss;
+        WWW cannonDiamondWww = new WWW(cannonDiamondInfoUrl);
+        yield return cannonDiamondWww;
         while (true)
         {
-            if (wwwjsonssss.isDone)
+            if (cannonDiamondWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjsonssss.error == null)
+        if (cannonDiamondWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, wwwjsonssss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonDiamondInfoFileName, cannonDiamondWww.text));
         }
-        Debug.Log("cannonDiamondInfoUrl***********" + wwwjsonssss.text);
+        Debug.Log("cannonDiamondInfoUrl***********" + cannonDiamondWww.text);
 
         //银球炮台
-        WWW wwwjsonsssss = new WWW(cannonGoldInfoUrl);
-        yield return wwwjsonsssss;
+        WWW cannonGoldWww = new WWW(cannonGoldInfoUrl);
+        yield return cannonGoldWww;
         while (true)
         {
-            if (wwwjsonsssss.isDone)
+            if (cannonGoldWww.isDone)
             {
                 break;
             }
             yield return null;
         }
-        if (wwwjsonsssss.error == null)
+        if (cannonGoldWww.error == null)
         {
-            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, wwwjsonsssss.text));
+            yield return StartCoroutine(CreadFile(GetFileUrl(), cannonGoldInfoFileName, cannonGoldWww.text));
         }
-        Debug.Log("cannonGoldInfoUrl***********" + wwwjsonsssss.text);
+        Debug.Log("cannonGoldInfoUrl***********" + cannonGoldWww.text);
         yield return null;
     }
     #endregion
@@ -803,23 +803,23 @@ public class WWWCharacter : MonoBehaviour
     {
         try
         {
-            BulletGoldInfo avinfo = new BulletGoldInfo();
-            List<BulletGold> sceneDataList = new List<BulletGold>();
+            BulletGoldInfo info = new BulletGoldInfo();
+            List<BulletGold> bulletGoldList = new List<BulletGold>();
             JsonData data = JsonMapper.ToObject(json);
-            avinfo.version = data["version"].ToString();
+            info.version = data["version"].ToString();
             foreach (JsonData item in data["bullet_Gold"])
             {
-                BulletGold avar = new BulletGold();
-                avar.bulletGoldId = int.Parse(item["bulletGoldId"].ToString());
-                avar.hp = int.Parse(item["hp"].ToString());
-                avar.price = int.Parse(item["price"].ToString());
-                avar.show = item["show"].ToString();
-                avar.level = int.Parse(item["level"].ToString());
-                avar.picture = item["picture"].ToString();
-                sceneDataList.Add(avar);
+                BulletGold bulletGold = new BulletGold();
+                bulletGold.bulletGoldId = int.Parse(item["bulletGoldId"].ToString());
+                bulletGold.hp = int.Parse(item["hp"].ToString());
+                bulletGold.price = int.Parse(item["price"].ToString());
+                bulletGold.show = item["show"].ToString();
+                bulletGold.level = int.Parse(item["level"].ToString());
+                bulletGold.picture = item["picture"].ToString();
+                bulletGoldList.Add(bulletGold);
             }
-            avinfo.bulletGoldList = sceneDataList;
-            return avinfo;
+            info.bulletGoldList = bulletGoldList;
+            return info;
 
 
         }
@@ -838,25 +838,25 @@ public class WWWCharacter : MonoBehaviour
     {
         try
         {
-            BulletDiamondInfo avinfo = new BulletDiamondInfo();
-            List<BulletDiamond> sceneDataList = new List<BulletDiamond>();
+            BulletDiamondInfo info = new BulletDiamondInfo();
+            List<BulletDiamond> bulletDiamondList = new List<BulletDiamond>();
             JsonData data = JsonMapper.ToObject(json);
-            avinfo.version = data["version"].ToString();
+            info.version = data["version"].ToString();
             foreach (JsonData item in data["bullet_Diamond"])
             {
-                BulletDiamond avar = new BulletDiamond();
+                BulletDiamond bulletDiamond = new BulletDiamond();
                 // The JSON key is spelled "bulletDiamindId" and must match the server's key
                 // exactly.
-                avar.bulletDiamondId = int.Parse(item["bulletDiamindId"].ToString());
-                avar.hp = int.Parse(item["hp"].ToString());
-                avar.price = int.Parse(item["price"].ToString());
-                avar.show = item["show"].ToString();
-                avar.level = int.Parse(item["level"].ToString());
-                avar.picture = item["picture"].ToString();
-                sceneDataList.Add(avar);
+                bulletDiamond.bulletDiamondId = int.Parse(item["bulletDiamindId"].ToString());
+                bulletDiamond.hp = int.Parse(item["hp"].ToString());
+                bulletDiamond.price = int.Parse(item["price"].ToString());
+                bulletDiamond.show = item["show"].ToString();
+                bulletDiamond.level = int.Parse(item["level"].ToString());
+                bulletDiamond.picture = item["picture"].ToString();
+                bulletDiamondList.Add(bulletDiamond);
             }
-            avinfo.bulletDiamondList = sceneDataList;
-            return avinfo;
+            info.bulletDiamondList = bulletDiamondList;
+            return info;
 
 
         }
@@ -875,22 +875,22 @@ public class WWWCharacter : MonoBehaviour
     {
         try
         {
-            CannonGoldInfo avinfo = new CannonGoldInfo();
-            List<CannonGold> sceneDataList = new List<CannonGold>();
+            CannonGoldInfo info = new CannonGoldInfo();
+            List<CannonGold> cannonGoldList = new List<CannonGold>();
             JsonData data = JsonMapper.ToObject(json);
-            avinfo.version = data["version"].ToString();
+            info.version = data["version"].ToString();
             foreach (JsonData item in data["cannon_Gold"])
             {
-                CannonGold avar = new CannonGold();
-                avar.cannonGoldId = int.Parse(item["cannonGoldId"].ToString());
-                avar.bulletCount = int.Parse(item["bulletCount"].ToString());
-                avar.price = int.Parse(item["price"].ToString());
-                avar.level = int.Parse(item["level"].ToString());
-                avar.cannonPicture = item["cannonPicture"].ToString();
-                sceneDataList.Add(avar);
+                CannonGold cannonGold = new CannonGold();
+                cannonGold.cannonGoldId = int.Parse(item["cannonGoldId"].ToString());
+                cannonGold.bulletCount = int.Parse(item["bulletCount"].ToString());
+                cannonGold.price = int.Parse(item["price"].ToString());
+                cannonGold.level = int.Parse(item["level"].ToString());
+                cannonGold.cannonPicture = item["cannonPicture"].ToString();
+                cannonGoldList.Add(cannonGold);
             }
-            avinfo.cannonGoldList = sceneDataList;
-            return avinfo;
+            info.cannonGoldList = cannonGoldList;
+            return info;
         }
         catch (System.Exception ex)
         {
@@ -907,22 +907,22 @@ public class WWWCharacter : MonoBehaviour
     {
         try
         {
-            CannonDiamondInfo avinfo = new CannonDiamondInfo();
-            List<CannonDiamond> sceneDataList = new List<CannonDiamond>();
+            CannonDiamondInfo info = new CannonDiamondInfo();
+            List<CannonDiamond> cannonDiamondList = new List<CannonDiamond>();
             JsonData data = JsonMapper.ToObject(json);
-            avinfo.version = data["version"].ToString();
+            info.version = data["version"].ToString();
             foreach (JsonData item in data["cannon_Diamond"])
             {
-                CannonDiamond avar = new CannonDiamond();
-                avar.cannonDiamondId = int.Parse(item["cannonDiamondId"].ToString());
-                avar.bulletCount = int.Parse(item["bulletCount"].ToString());
-                avar.price = int.Parse(item["price"].ToString());
-                avar.level = int.Parse(item["level"].ToString());
-                avar.cannonPicture = item["cannonPicture"].ToString();
-                sceneDataList.Add(avar);
+                CannonDiamond cannonDiamond = new CannonDiamond();
+                cannonDiamond.cannonDiamondId = int.Parse(item["cannonDiamondId"].ToString());
+                cannonDiamond.bulletCount = int.Parse(item["bulletCount"].ToString());
+                cannonDiamond.price = int.Parse(item["price"].ToString());
+                cannonDiamond.level = int.Parse(item["level"].ToString());
+                cannonDiamond.cannonPicture = item["cannonPicture"].ToString();
+                cannonDiamondList.Add(cannonDiamond);
             }
-            avinfo.cannonDiamondList = sceneDataList;
-            return avinfo;
+            info.cannonDiamondList = cannonDiamondList;
+            return info;
         }
         catch (System.Exception ex)
         {
@@ -939,10 +939,10 @@ public class WWWCharacter : MonoBehaviour
     {
         try
         {
-            Version avinfo = new Version();
+            Version info = new Version();
             JsonData data = JsonMapper.ToObject(json);
-            avinfo.version = data["version"].ToString();
-            return avinfo;
+            info.version = data["version"].ToString();
+            return info;
         }
         catch (System.Exception ex)
         {

@@ -331,8 +331,8 @@ public class ServerTests
             {
                 client = game.AcceptSocket();
                 client.Receive(new byte[1024]);
-                byte[] a = Packet("login_rsp", "{\"err\":\"ok\",\"roleId\":7,\"diamond\":1,\"gold\":2,\"level\":1,\"level_exp\":100,\"exp\":0}");
-                client.Send(a.Concat(Packet("rank_rsp", "{\"single\":[]}")).ToArray());
+                byte[] loginRsp = Packet("login_rsp", "{\"err\":\"ok\",\"roleId\":7,\"diamond\":1,\"gold\":2,\"level\":1,\"level_exp\":100,\"exp\":0}");
+                client.Send(loginRsp.Concat(Packet("rank_rsp", "{\"single\":[]}")).ToArray());
             }
             catch (Exception) { } // stopped
         }) { IsBackground = true }.Start();

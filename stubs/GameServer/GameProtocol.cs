@@ -339,8 +339,8 @@ namespace GameServer
         void Report(Session s, int winner, int loser)
         {
             Room r = s.room ?? s.lastRoom;
-            bool players = r != null && winner != loser && (winner == r.accA.roleId || winner == r.accB.roleId) && (loser == r.accA.roleId || loser == r.accB.roleId);
-            if (players && !r.settled)
+            bool roomPlayers = r != null && winner != loser && (winner == r.accA.roleId || winner == r.accB.roleId) && (loser == r.accA.roleId || loser == r.accB.roleId);
+            if (roomPlayers && !r.settled)
             {
                 r.settled = true;
                 Account w = accounts.ById(winner), l = accounts.ById(loser);
@@ -350,7 +350,7 @@ namespace GameServer
                 l.gold = Math.Max(0, l.gold - r.stake);
                 accounts.Save();
             }
-            if (s.account != null) Send(s, "report_rsp", UserData(s.account, players ? "ok" : "fail"));
+            if (s.account != null) Send(s, "report_rsp", UserData(s.account, roomPlayers ? "ok" : "fail"));
         }
 
         /// <summary>report {winner} or {loser} from the online game-over screen: the sender's games and wins.</summary>

@@ -106,16 +106,16 @@ namespace UnityEngine
         // ---- messages by reflection (any access level, declared on the class or a base) ----
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int argCount)
         {
-            var key = (type, name, args);
+            var key = (type, name, argCount);
             MethodInfo m;
             lock (methods)
             {
                 if (methods.TryGetValue(key, out m)) return m;
                 for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                     foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (mi.Name == name && mi.GetParameters().Length == args && !mi.ContainsGenericParameters) { m = mi; break; }
+                        if (mi.Name == name && mi.GetParameters().Length == argCount && !mi.ContainsGenericParameters) { m = mi; break; }
                 methods[key] = m;
             }
             return m;
