@@ -101,7 +101,6 @@ public class GameOverScript : MonoBehaviour
         else
         {
             int bestScore=0;
-            int thisScore=0;
             //单机模式
             if (GlobleData.score < PlayerPrefs.GetInt("score"))
             {

@@ -640,8 +640,7 @@ public static class  GlobleData
                 mapPath = string.Empty;
                 break;
         }
-        Sprite sp = Resources.Load<Sprite>(mapPath);
-        return sp;
+        return Resources.Load<Sprite>(mapPath);
     }
     #endregion
 	

@@ -163,7 +163,6 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
 
     public void StayInputRed(Vector3 pos)
     {
-        Vector3 inputPos = new Vector3((int)pos.x, (int)pos.y, 0);
         Vector3 screenPos = Camera.main.WorldToScreenPoint(redCan.transform.position);
         Vector3 dir = Input.mousePosition - screenPos;
 
@@ -178,7 +177,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             // The aim eases toward the finger each frame, so a quick release fires where the
             // cannon points, which can lag behind the finger.
             redCan.transform.up = Vector3.Lerp(redCan.transform.up, dir, Time.deltaTime * redLineSpeed);
-            finalDir = (Vector2)redCan.transform.up;
+            finalDir = redCan.transform.up;
             redLine.SetActive(true);
         }
         else
@@ -235,7 +234,7 @@ public class InputManager : MonoBehaviour ,IRecieveFromServer{
             dir.z = 0;
             dir = dir.normalized;
             blueCan.transform.up = Vector3.Lerp(blueCan.transform.up, dir, Time.deltaTime * blueLineSpeed);
-            finalDir = (Vector2)blueCan.transform.up;
+            finalDir = blueCan.transform.up;
             blueLine.SetActive(true);
 
             // The aim position is streamed every accepted frame while isNet is set, separate from

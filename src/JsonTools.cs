@@ -12,8 +12,7 @@ public static class JsonTools  {
 		JsonData outData = new JsonData();
 		outData.Add( funcName );
 		outData.Add( funcValue );
-		string outJson = JsonMapper.ToJson(outData);
-		return outJson;
+		return JsonMapper.ToJson(outData);
 	}
 
 	public static string StrToJson( string funcName, string funcValue )
@@ -41,7 +40,6 @@ public static class JsonTools  {
 		int lastMarkIndex = json.Length - 1;
 		// Returns from the first '{' up to but excluding the final character, which is the closing
 		// ']'.
-		string funcBody = json.Substring(firstMarkIndex, lastMarkIndex-firstMarkIndex);
-		return funcBody;
+		return json.Substring(firstMarkIndex, lastMarkIndex-firstMarkIndex);
 	}
 }

@@ -136,7 +136,7 @@ public class MenuScript : MonoBehaviour, IRecieveFromServer
         // level, e.g. 30 of 120 gives 0.25.
         if (GlobleData.userData.user_exp != 0)
         {
-            exp.fillAmount = (float)GlobleData.userData.user_exp / (float)GlobleData.userData.user_level_exp;
+            exp.fillAmount = (float)GlobleData.userData.user_exp / GlobleData.userData.user_level_exp;
         }
     }
 

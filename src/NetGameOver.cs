@@ -79,8 +79,7 @@ public class NetGameOver : MonoBehaviour ,IRecieveFromServer{
 
         if (GlobleData.winCamp == Camp.Red)
         {
-            int i = GlobleData.onlineGame.maxGold * 2;
-            blueRdGold.text = "+" + i;
+            blueRdGold.text = "+" + GlobleData.onlineGame.maxGold * 2;
         }
 
         redName.text = string.Empty + GlobleData.onlineGame.redData.user_nickyname;

@@ -206,7 +206,7 @@ public class NetManager : MonoBehaviour {
 
 	public void DeleteFromServer(IRecieveFromServer ir, string funcName)
 	{
-        List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
+        List<IRecieveFromServer> lifr;
         lock (funcDict)
         {
             lifr = funcDict[funcName];
@@ -242,8 +242,7 @@ public class NetManager : MonoBehaviour {
         {
             if (funcDict.ContainsKey(funcName))
             {
-                List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
-                lifr = funcDict[funcName];
+                List<IRecieveFromServer> lifr = funcDict[funcName];
                 for(int i = 0 ; i < lifr.Count; i++)
                 {
                     lock (waitforSend)
@@ -415,8 +414,7 @@ public class NetManager : MonoBehaviour {
 //此二方法干扰uint与byte数组转化，用以传输JSON数组
     byte[] GetDataPackage(int msgLength, int type, string json)
     {
-        byte[] length = new byte[4];
-        length = BitConverter.GetBytes(msgLength + 5);
+        byte[] length = BitConverter.GetBytes(msgLength + 5);
 
         byte[] str = Encoding.UTF8.GetBytes(json);
         byte[] typeBytes = new byte[1];
@@ -432,21 +430,13 @@ public class NetManager : MonoBehaviour {
 
     string GetJsonFromByte(byte[] totalByte)
     {
-        byte[] msgLength = new byte[4];
-        Array.Copy(recvData, 0, msgLength, 0, 4);
-
-
-        byte[] type = new byte[1];
-        Array.Copy(recvData, 4, type, 0, 1);
-
         int len = BitConverter.ToInt32(totalByte, 0) - 5;
 
 
         byte[] str = new byte[len];
         Array.Copy(recvData, 5, str, 0, len);
 
-        var json = Encoding.UTF8.GetString(str);
-        return json;
+        return Encoding.UTF8.GetString(str);
     }
 
 

@@ -28,8 +28,7 @@ public class RequestInfo : MonoBehaviour,IRecieveFromServer
     /// </summary>
     public void OnRecieve(string funcbody)
     {
-        JsonData data = new JsonData();
-        data = JsonMapper.ToObject(funcbody);
+        JsonData data = JsonMapper.ToObject(funcbody);
         if (data["err"].ToString() == "ok")
         {
             //获取用户Id

@@ -157,7 +157,6 @@ public class SliderCtrlDoubleHit : MonoBehaviour, IDragHandler, IBeginDragHandle
         float interval = 0;
         foreach (var item in objList)
         {
-            Vector3 position = item.gameObject.transform.localPosition;
             // Items are spaced objInterval apart from initPos; for example, initPos.x 0 and
             // interval 2 give 0, 2, 4.
             item.gameObject.transform.localPosition = new Vector3(initPos.x + interval, initPos.y, initPos.z);

@@ -247,7 +247,6 @@ public class SliderListMx : MonoBehaviour
         float offset = 0;
         foreach (var a in objList)
         {
-            Vector3 initialObjPos = a.gameObject.transform.localPosition;
             a.gameObject.transform.localPosition = new Vector3(initPos.x+offset, initPos.y, initPos.z);
 
             if (offset == 0)

@@ -251,8 +251,7 @@ public class WWWCharacter : MonoBehaviour
     public string GetFileUrl()
     {
         // persistentDataPath, not dataPath: a built player cannot write into its data folder.
-        string URL = Application.persistentDataPath + "/assets/";
-        return URL;
+        return Application.persistentDataPath + "/assets/";
     }
 
     /// <summary>
@@ -346,7 +345,7 @@ public class WWWCharacter : MonoBehaviour
             string line;
             while ((line = sr.ReadLine()) != null)
             {
-                builder.Append(line.ToString());
+                builder.Append(line);
             }
             sr.Close();
             return builder.ToString();
@@ -371,7 +370,7 @@ public class WWWCharacter : MonoBehaviour
         {
             // Every png name must be a whole number such as "1001"; any other name makes int.Parse
             // throw.
-            localImage.Add(int.Parse( Path.GetFileNameWithoutExtension(item)), ReadImage(item.ToString()));
+            localImage.Add(int.Parse( Path.GetFileNameWithoutExtension(item)), ReadImage(item));
         }
         return localImage;
     }
@@ -414,8 +413,7 @@ public class WWWCharacter : MonoBehaviour
 
         // The pivot at (0,0) puts the bottom-left corner at the origin, unlike the centred pivots
         // used in WWWJson.
-        Sprite images = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
-        return images;
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
     }
 
     /// <summary>

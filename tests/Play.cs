@@ -92,8 +92,7 @@ public static class Play
 
     public static void Click(string path)
     {
-        StringWriter o = new StringWriter();
-        ConsolePlayer.Execute("click " + path, o);
+        ConsolePlayer.Execute("click " + path, new StringWriter());
         ConsolePlayer.Frame();
     }
 

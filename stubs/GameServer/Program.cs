@@ -56,10 +56,9 @@ namespace GameServer
             http.Start();
             new Thread(ServeHttp) { IsBackground = true }.Start();
             TcpListener[] listeners = new[] { new TcpListener(IPAddress.Loopback, tcpPort1), new TcpListener(IPAddress.Loopback, tcpPort2) };
-            foreach (TcpListener l in listeners)
+            foreach (TcpListener listener in listeners)
             {
-                l.Start();
-                TcpListener listener = l;
+                listener.Start();
                 new Thread(() => Accept(listener)) { IsBackground = true }.Start();
             }
         }
