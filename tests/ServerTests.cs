@@ -56,7 +56,7 @@ public class ServerTests
             Assert.Equal(account["roleId"].ToString(), PlayerData.roleId);
             Assert.Equal(account["roleId"].ToString(), Text("Canvas/nicky"));
         }
-        // A new account (the stand-in's choice): 10000 gold, 10 diamonds, level 1.
+        // A new account on the server stand-in: 10000 gold, 10 diamonds, level 1.
         Assert.Equal("10000", Text("Canvas/gold"));
         Assert.Equal("10", Text("Canvas/dia"));
         Assert.Equal("1", Text("Canvas/lv"));

@@ -33,7 +33,7 @@ namespace GameServer
 
         public Account ById(int roleId) { return All.FirstOrDefault(a => a.roleId == roleId); }
 
-        /// <summary>A new account: (choice) 10000 gold, 10 diamonds, level 1, owning the catalog's free avatars and balls.</summary>
+        /// <summary>A new account: 10000 gold, 10 diamonds, level 1, owning the catalog's free avatars and balls.</summary>
         public Account Create(string openid, string token, string plat)
         {
             Account a = new Account { openid = openid, token = token ?? "", plat = plat ?? "guest", gold = 10000, diamond = 10, level = 1 };
