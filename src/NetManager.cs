@@ -167,7 +167,7 @@ public class NetManager : MonoBehaviour {
     //可以通过UnRegister接口进行删除
     public void UnRegisterFromServer(IRecieveFromServer ir, string funcName)
     {
-        List<IRecieveFromServer> lifr = new List<IRecieveFromServer>();
+        List<IRecieveFromServer> lifr;
         lock (funcDict)
         {
             if (funcDict.ContainsKey(funcName))

@@ -75,8 +75,7 @@ public class SliderListMx : MonoBehaviour
 
     public void LeftMoveEvent()
     {
-        // isMoving is true while a slide coroutine runs; presses during a slide are dropped so
-        // number and the target positions stay in step.
+        // Presses during a slide are dropped so number and the target positions stay in step.
         if (isMoving)
         {
             return;
